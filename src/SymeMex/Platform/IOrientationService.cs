@@ -1,0 +1,9 @@
+namespace SymeMex.Platform
+{
+    public interface IOrientationService
+    {
+        void Landscape();
+        void Portrait();
+        void Clear();
+    }
+}
