@@ -1,3 +1,5 @@
+namespace CyveNex.WebServices
+{
 [System.CodeDom.Compiler.GeneratedCodeAttribute("NetCFSvcUtil", "4.0.0.0")]
 [System.SerializableAttribute()]
 [System.Xml.Serialization.XmlTypeAttribute(TypeName = "ProjectStatus", Namespace = "http://www.talvefen.com/")]
@@ -26,4 +28,5 @@ public enum ProjectStatus
 
     [System.Xml.Serialization.XmlEnumAttribute("Error")]
     Error = 99,
+}
 }

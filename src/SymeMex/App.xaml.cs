@@ -6,12 +6,10 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using SymeMex.Models;
-using SymeMex.Services.Interface;
 using SymeMex.Platform.WPF;
 using SymeMex.Platform;
 using SymeMex.Platform.Windows;
 using TinyIoC;
-using SymeMex.Sync;
 
 
 
@@ -217,6 +215,7 @@ namespace SymeMex
             TinyIoCContainer.Current.Register<INetwork>(new Platform.Windows.Network());
             TinyIoCContainer.Current.Register<IDevice>(new Device());
             TinyIoCContainer.Current.Register<IBattery>(new Battery());
+            TinyIoCContainer.Current.Register<SolvaTix.IDispatchOnUIThread>(new DispatchOnUIThread());
         }
 
         protected override void OnExit(ExitEventArgs e)

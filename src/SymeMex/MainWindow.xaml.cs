@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using SymeMex;
 using SymeMex.Models;
 using SymeMex.UI;
-using SymeMex.Enumerations;
 
 namespace SymeMex
 {

@@ -672,13 +672,13 @@ namespace SymeMex
 						case "DIFFERENTSUBMITMESSAGE":
 						{
 							// This and HIDESUBMITMESSAGE both set SubmitMessageType, so the last
-							// one enumerated wins. A "NO" on either resets it to BeforeSubmitOnly.
-							Settings.Instance.SubmitMessageType = keyValuePair.Value == "YES" ? SubmitMessage.TimeoutOnly: SubmitMessage.BeforeSubmitOnly;
+							// one enumerated wins. A "NO" on either resets it to eDefault.
+							Settings.Instance.SubmitMessageType = keyValuePair.Value == "YES" ? SubmitMessage.eCustom: SubmitMessage.eDefault;
 							break;
 						}
 						case "HIDESUBMITMESSAGE":
 						{
-							Settings.Instance.SubmitMessageType = keyValuePair.Value == "YES" ?  SubmitMessage.DoNotShow : SubmitMessage.BeforeSubmitOnly;
+							Settings.Instance.SubmitMessageType = keyValuePair.Value == "YES" ?  SubmitMessage.eNone : SubmitMessage.eDefault;
 							break;
 						}
 						case "SUBMITMESSAGE":
@@ -884,7 +884,7 @@ namespace SymeMex
 
 		/// <summary>
 		/// Each line is "date,time,user,survey,type,count". The date uses the current culture, and
-		/// any type other than "C" counts as Download. A bad line stops parsing and keeps the lines
+		/// any type other than "C" counts as Uploaded. A bad line stops parsing and keeps the lines
 		/// read so far. The file is deleted even on failure.
 		/// </summary>
 		public List<Statistic> LoadOldStats()
@@ -905,7 +905,7 @@ namespace SymeMex
 							Date = Convert.ToDateTime(vals[0] + " " + vals[1]),
 							User = vals[2],
 							SurveyName = vals[3],
-							Type = vals[4].Trim() == "C" ? StatType.Completed : StatType.Download,
+							Type = vals[4].Trim() == "C" ? StatType.Completed : StatType.Uploaded,
 							Count = Convert.ToInt32(vals[5])
 						};
 						stats.Add(st);

@@ -4,14 +4,6 @@ using SolvaTix;
 
 namespace SymeMex
 {
-    public enum SourceType
-    {
-        Camera = 0,
-        ImageLibrary,
-        Microphone,
-        NoSelection
-    }
-
     public static class SourceSelection
     {
         /// <summary>

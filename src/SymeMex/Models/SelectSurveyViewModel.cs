@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SymeMex.Localisation;
 using SymeMex.Operations.Commands;
-using SymeMex.UiAdapter;
 using CyveNex;
 using SolvaTix;
 using SolvaTix.Utils;

@@ -2,6 +2,7 @@ using System.Reflection;
 using SymeMex.Localisation;
 using SymeMex.UI;
 using SolvaTix.Utils;
+using SymeMex.Operations.Commands;
 
 namespace SymeMex.Models
 {

@@ -11,7 +11,6 @@ using CyveNex;
 using SolvaTix.Utils;
 using TinyIoC;
 using System.Threading;
-using SymeMex.UiAdapter;
 using SymeMex.Platform;
 
 namespace SymeMex.Models

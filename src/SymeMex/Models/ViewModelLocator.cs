@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SymeMex.Localisation;
-using SymeMex.UiAdapter;
 using SymeMex.Platform;
 
 namespace SymeMex.Models
@@ -12,7 +11,7 @@ namespace SymeMex.Models
     /// </summary>
     public class ViewModelLocator
     {
-        readonly Dictionary<Type, object> viewModels = new Dictionary<Type, object>();
+        static readonly Dictionary<Type, object> viewModels = new Dictionary<Type, object>();
 
         /// <summary>
         /// Creates the instance on first request and returns the same one afterwards. The

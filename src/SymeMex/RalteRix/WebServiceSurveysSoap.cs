@@ -3,6 +3,7 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System;
 using System.Xml.Serialization;
+using NetCFSvcUtility_75207029;
 
 namespace SymeMex.RalteRix {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1087.0")]

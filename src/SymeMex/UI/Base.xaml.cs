@@ -6,9 +6,6 @@ using SymeMex.Models;
 using System.Timers;
 using SolvaTix;
 using System.Windows.Threading;
-using SnapObservableCollection;
-using SnapClasses;
-using SymeMex.Globals;
 
 namespace SymeMex.UI
 {

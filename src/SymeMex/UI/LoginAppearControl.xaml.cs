@@ -1,4 +1,3 @@
-using SymeMex.UI.Setup.SelectSurvey;
 using SolvaTix.Utils;
 using System;
 using System.Windows;

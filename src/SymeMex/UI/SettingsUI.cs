@@ -5,11 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
 using SolvaTix.Utils;
-using SymeMex.APIService;
 using SymeMex.Models;
 using SymeMex.Operations.Services;
 using SymeMex.UI;
-using SymeMex.Converter;
 using SymeMex.Localisation;
 
 namespace SymeMex.UI

@@ -6,7 +6,6 @@ using SolvaTix.Utils;
 using SymeMex.UI;
 using SymeMex.Operations.Services;
 using SymeMex.Models;
-using SymeMex.APIService;
 using System.Windows.Threading;
 
 namespace SymeMex.UI

@@ -254,7 +254,7 @@ namespace SymeMex.UI
             {
                 Back();
             }
-            else if (MessageBox.ShowMessageWithCancel(Resources.SurveyDiscardCase) == MessageBoxResult.OK)
+            else if (MessageBox.ShowMessageWithCancel(SymeMex.Localisation.Resources.SurveyDiscardCase) == MessageBoxResult.OK)
             {
                 Back();
             }
@@ -437,14 +437,14 @@ namespace SymeMex.UI
             FileSelection.ParseUploadClass(selection);
             DispatchAdapter.Invoke(delegate
             {
-                MessageBox.ShowMessageWithYesNo(Resources.MediaDeleteFile, DeleteCurrentFile, null);
+                MessageBox.ShowMessageWithYesNo(SymeMex.Localisation.Resources.MediaDeleteFile, DeleteCurrentFile, null);
             });
         }
 
         public void MessageDemoSurvey()
         {
             WebServer.PauseTimer.Pause();
-            MessageBox.ShowErrorMessage(Resources.SurveyDemoModeMessage);
+            MessageBox.ShowErrorMessage(SymeMex.Localisation.Resources.SurveyDemoModeMessage);
             WebServer.PauseTimer.Continue();
         }
 
@@ -487,7 +487,7 @@ namespace SymeMex.UI
                 // The pause covers the time the success message is on screen. The next step is
                 // taken only when it is dismissed.
                 WebServer.PauseTimer.Pause();
-                string message = Resources.SubmitMessageDefault;
+                string message = SymeMex.Localisation.Resources.SubmitMessageDefault;
                 if (Settings.Instance.SubmitMessageType == SubmitMessage.eCustom)
                 {
                     message = Settings.Instance.SubmitMessage;
@@ -505,7 +505,7 @@ namespace SymeMex.UI
         public void ErrorSurvey(object sender, EventArgs e)
         {
             WebServer.PauseTimer.Pause();
-            MessageBox.ShowErrorMessage(Resources.SurveyErrorMessage, ErrorOkSurvey);
+            MessageBox.ShowErrorMessage(SymeMex.Localisation.Resources.SurveyErrorMessage, ErrorOkSurvey);
         }
 
         public void ErrorOkSurvey()
@@ -752,7 +752,7 @@ namespace SymeMex.UI
         public void ResetSurvey(object sender, EventArgs e)
         {
             WebServer.PauseTimer.Pause();
-            if (MessageBox.ShowMessageWithCancel(Resources.SurveyAbandonMessage) == MessageBoxResult.OK)
+            if (MessageBox.ShowMessageWithCancel(SymeMex.Localisation.Resources.SurveyAbandonMessage) == MessageBoxResult.OK)
             {
                 ResetOkSurvey();
                 return;
