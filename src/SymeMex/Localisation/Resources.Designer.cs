@@ -78,6 +78,8 @@ namespace SymeMex.Localisation
         public static string SurveyErrorMessage { get { return ResourceManager.GetString("SurveyErrorMessage", Culture); } }
         public static string SyncLabelCancelled { get { return ResourceManager.GetString("SyncLabelCancelled", Culture); } }
         public static string SyncLabelDownloadKeyFailed { get { return ResourceManager.GetString("SyncLabelDownloadKeyFailed", Culture); } }
+        public static string SyncLabelDownloadSurveys { get { return ResourceManager.GetString("SyncLabelDownloadSurveys", Culture); } }
+        public static string SyncLabelDownloadSurveysError { get { return ResourceManager.GetString("SyncLabelDownloadSurveysError", Culture); } }
         public static string SyncLabelEncryptionKey { get { return ResourceManager.GetString("SyncLabelEncryptionKey", Culture); } }
         public static string SyncLabelEncryptionKeyError { get { return ResourceManager.GetString("SyncLabelEncryptionKeyError", Culture); } }
         public static string SyncLabelLoginFailed { get { return ResourceManager.GetString("SyncLabelLoginFailed", Culture); } }
