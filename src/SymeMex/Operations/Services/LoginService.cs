@@ -191,6 +191,7 @@ namespace SymeMex.Operations.Services
                         if (newUrl != GetCachedUrl(userToLogin.Username))
                         {
                             UsersData.Instance.SetUrl(userToLogin.Username, newUrl, true);
+                            userToLogin.Url = newUrl;
                             bAttemptReLogin = true;
                         }
                         else if(newUrl == GetCachedUrl(userToLogin.Username))
