@@ -34,6 +34,7 @@ namespace SymeMex.Tests
             DataFolder = AppData.DataFolder;
             Directory.CreateDirectory(DataFolder);
             Settings.Instance.Load();
+            CyveNex.UsersData.Instance.LoggedInUser = new CyveNex.User { Username = string.Empty };
             return DataFolder;
         }
     }

@@ -41,6 +41,7 @@ namespace SymeMex.Localisation
         public static string MainMissingInfoMessage { get { return ResourceManager.GetString("MainMissingInfoMessage", Culture); } }
         public static string MainScreenNotExistMessage { get { return ResourceManager.GetString("MainScreenNotExistMessage", Culture); } }
         public static string MediaDeleteFile { get { return ResourceManager.GetString("MediaDeleteFile", Culture); } }
+        public static string PartialDeleteMessage { get { return ResourceManager.GetString("PartialDeleteMessage", Culture); } }
         public static string SettingsDefaulSubmitPartial { get { return ResourceManager.GetString("SettingsDefaulSubmitPartial", Culture); } }
         public static string SettingsDefaultAutoSendResponses { get { return ResourceManager.GetString("SettingsDefaultAutoSendResponses", Culture); } }
         public static string SettingsDefaultAutoSubmitLast { get { return ResourceManager.GetString("SettingsDefaultAutoSubmitLast", Culture); } }
@@ -76,6 +77,7 @@ namespace SymeMex.Localisation
         public static string SurveyDemoModeMessage { get { return ResourceManager.GetString("SurveyDemoModeMessage", Culture); } }
         public static string SurveyDiscardCase { get { return ResourceManager.GetString("SurveyDiscardCase", Culture); } }
         public static string SurveyErrorMessage { get { return ResourceManager.GetString("SurveyErrorMessage", Culture); } }
+        public static string SurveyNotFoundMessage { get { return ResourceManager.GetString("SurveyNotFoundMessage", Culture); } }
         public static string SyncLabelCancelled { get { return ResourceManager.GetString("SyncLabelCancelled", Culture); } }
         public static string SyncLabelDownloadKeyFailed { get { return ResourceManager.GetString("SyncLabelDownloadKeyFailed", Culture); } }
         public static string SyncLabelDownloadSurveys { get { return ResourceManager.GetString("SyncLabelDownloadSurveys", Culture); } }
