@@ -29,7 +29,7 @@ namespace SymeMex.Tests
 
                 SurveyServer.Post("/", "code", InterviewerCodes.ID_NAVIGATE_NEXT.ToString(), "state", "page=2&visit=Yes");
                 Assert.Empty(events.Raised);
-                SurveyServer.Post("/", "code", InterviewerCodes.ID_NAVIGATE_CLOSE.ToString(), "state", "page=2&visit=Yes&comments=<ENCRYPT> & more");
+                SurveyServer.Post("/", "code", InterviewerCodes.ID_NAVIGATE_CLOSE.ToString(), "state", "page=2&visit=Yes&comments=%3CENCRYPT%3E%20%26%20more");
 
                 Assert.Equal(new[] { "SuccessSurvey" }, events.Raised);
             }
@@ -48,7 +48,7 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void PostedCodesRaiseTheirEventsAndMissingFilesAreNotFound()
+        public void PostedCodesRaiseTheirEventsAndFilesOutsideTheSurveyAreRefused()
         {
             SurveyServer.NewSurvey("Codes");
             using (var events = new SurveyServer.Events())
@@ -57,7 +57,8 @@ namespace SymeMex.Tests
                 {
                     SurveyServer.Post("/", "code", code.ToString(), "state", "page=1");
                 }
-                SurveyServer.Get("/../Settings.xml", out HttpStatusCode status);
+                // An encoded path out of the survey folder, up to the data folder's Settings.xml.
+                SurveyServer.Get("/..%2F..%2F..%2F..%2FSettings.xml", out HttpStatusCode status);
 
                 Assert.Equal(new[] { "ShowSiteId", "ResetSurvey", "ShowSavePartialSurveyDialog", "ErrorSurvey" }, events.Raised);
                 Assert.Equal(HttpStatusCode.NotFound, status);
@@ -108,6 +109,42 @@ namespace SymeMex.Tests
             Assert.Equal(string.Empty, SurveyServer.Post("/signature", "name", "other", "data", ""));
             Assert.Empty(survey.Attachments);
             Assert.False(File.Exists(other));
+        }
+
+        [Fact]
+        public void ChosenPhotoIsResizedAndAttachedAndOtherFilesAreCopiedAsTheyAre()
+        {
+            SurveyServer.NewSurvey("Photo");
+            var survey = SolvaTix.Utils.Locator.Survey;
+            string source = Path.Combine(TestEnvironment.DataFolder, "wide.png");
+            // A blank 1300x650 PNG.
+            File.WriteAllBytes(source, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAABRQAAAKKAQAAAABkVur4AAAAfklEQVR42u3BMQEAAADCoPVPbQZ/oAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAB4DKB3AAG66iMcAAAAAElFTkSuQmCC"));
+            string copy = Path.Combine(survey.AttachmentsSavePath(), "wide.png");
+            string script = null;
+            EventHandler<RunJavascriptEventArgs> run = (s, e) => script = e.Script;
+            survey.RunJavascript += run;
+            try
+            {
+                FileSelection.ImageResizeAndCopy(source, copy, ImageSize.Small, out int thumbnailHeight);
+                FileSelection.AttachFileToSurvey(copy, UploadType.Photo, "picture_1", "picture", "fileupload_photo_small_picture", thumbnailHeight);
+
+                byte[] png = File.ReadAllBytes(copy);
+                Assert.Equal(640, (png[18] << 8) | png[19]);
+                Assert.Equal(320, (png[22] << 8) | png[23]);
+                Assert.Equal(25, thumbnailHeight);
+                Assert.Equal(copy, survey.Attachments["picture_1"]);
+                Assert.Contains("[file]wide.png[/file]", script);
+                Assert.Contains("window.external.MediaClick('filedelete_photo_picture')", script);
+            }
+            finally
+            {
+                survey.RunJavascript -= run;
+            }
+
+            File.WriteAllText(source, "not a picture");
+            FileSelection.ImageResizeAndCopy(source, copy, ImageSize.Small, out int height);
+            Assert.Equal(0, height);
+            Assert.Equal("not a picture", File.ReadAllText(copy));
         }
 
         private static int Completed(string survey)
