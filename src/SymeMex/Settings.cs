@@ -134,6 +134,12 @@ namespace SymeMex
 		public string Url { get; set; } = string.Empty;
 
 		/// <summary>
+		/// Url of the subscription directory (RalteRix) used when UseSubsServer is set
+		/// </summary>
+		
+		public string SubsServerUrl { get; set; } = string.Empty;
+
+		/// <summary>
 		/// Should we rememeber logged in user and continue after restart
 		/// </summary>
 		
