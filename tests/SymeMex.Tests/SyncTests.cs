@@ -79,7 +79,8 @@ namespace SymeMex.Tests
             SyncServer.SyncServer.AddSurvey(serverData, "anna", "visit", "Visit", "2", "Live", new Dictionary<string, byte[]> { { "visit.msf", Bytes("v2") } });
             SyncServer.SyncServer.AddSurvey(serverData, "anna", "shop", "Shop", "5", "Paused", new Dictionary<string, byte[]> { { "shop.msf", Bytes("new") } });
             SyncServer.SyncServer.AddSurvey(serverData, "anna", "big", "Big Survey", "1", "Live", new Dictionary<string, byte[]> { { "big.msf", big } });
-            int uploadedBefore = StatsFile.Read().Count(s => s.Type == StatType.Uploaded);
+            Func<int> uploaded = () => StatsFile.Read().Count(s => s.Type == StatType.Uploaded && s.User == "anna" && s.Count == 1);
+            int uploadedBefore = uploaded();
 
             await sync.Sync();
 
@@ -95,7 +96,7 @@ namespace SymeMex.Tests
             }
             Assert.Empty(Directory.GetFiles(FolderHelper.ResultsFolder));
             Assert.False(File.Exists(Path.Combine(visit, Constants.RESPONSES_FILE)));
-            Assert.Equal(uploadedBefore + 2, StatsFile.Read().Count(s => s.Type == StatType.Uploaded && s.User == "anna" && s.Count == 1));
+            Assert.Equal(uploadedBefore + 2, uploaded());
 
             // Newer version replaced, equal version kept, new survey fetched in sections; pause follows the server.
             Assert.Equal("2", File.ReadAllText(Path.Combine(visit, Constants.VERSION_FILE)));
