@@ -25,7 +25,7 @@ namespace SyncServer
             {
                 SyncServer.AddUser(dataFolder, "interviewer", "password");
                 SyncServer.AddSurvey(dataFolder, "interviewer", "demo1", "Demo Survey", "1", "Live",
-                                     new Dictionary<string, byte[]> { { "demo1.msf", Encoding.UTF8.GetBytes("Q1|text|Your name?\n") } });
+                                     new Dictionary<string, byte[]> { { "demo1.msf", Encoding.UTF8.GetBytes("page Welcome\nopen name Your name?\n") } });
                 SyncServer.AddSupportRef(dataFolder, "123456");
                 Console.WriteLine("New data folder: user interviewer/password, survey demo1, support reference 123456.");
             }
