@@ -15,7 +15,3 @@ public interface ISupportUpload {
     [return: System.ServiceModel.MessageParameterAttribute(Name="ErrorCode")]
     SupportUploadShared.ServerErrorCode DoUpload(string refNumber, byte[] data, int part, int numberOfParts);
 }
-
-[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-public interface ISupportUploadChannel : ISupportUpload, System.ServiceModel.IClientChannel {
-}

@@ -263,7 +263,7 @@ namespace SymeMex
 		/// ignoring case. Example: "Survey 2" sorts before "Survey 10". Exceptions are logged and
 		/// fall back to the leading-zero tie-break or 0.
 		/// </summary>
-		static int CompareNatural(string strA, string strB)
+		internal static int CompareNatural(string strA, string strB)
 		{
 			int iA = 0;
 			int iB = 0;

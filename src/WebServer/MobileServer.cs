@@ -13,12 +13,13 @@ namespace WebServer
     /// The local server the survey screen's browser talks to. GET / (or /&lt;number&gt;) gives the
     /// interviewer page with the session written into it; GET of any other path gives that file from
     /// the survey folder or the interviewer folder. POST / takes "code" (InterviewerCodes) and
-    /// "state" (the page's answers); POST /signature takes "name" and "data" (a PNG data URL); POST
-    /// /click takes a media button "id".
+    /// "state" (the page's answers); POST /click takes a media button or signature "id".
     /// </summary>
     public class MobileServer : CsHTTPServer
     {
         public static MobileServer Instance { get; } = new MobileServer();
+
+        private static readonly object padlock = new object();
 
         private static SurveyViewModel Survey
         {
@@ -36,7 +37,7 @@ namespace WebServer
         /// </summary>
         public bool Start(bool restart)
         {
-            lock (this)
+            lock (padlock)
             {
                 bool fresh = restart || !IsRunning;
                 if (!IsRunning)
@@ -53,7 +54,7 @@ namespace WebServer
 
         public void Stop()
         {
-            lock (this)
+            lock (padlock)
             {
                 StopListening();
             }
@@ -88,8 +89,6 @@ namespace WebServer
         {
             switch (path)
             {
-                case "signature":
-                    return Survey.SaveSignature(form["name"], form["data"]);
                 case "click":
                     Survey.DoHandleClick(form["id"]);
                     return string.Empty;

@@ -10,9 +10,10 @@
 //                       a question; type is choice, multi, open, number, photo, file or
 //                       signature; ids hold no '_' (the host splits media button ids on it)
 //
-// The page posts to the MobileServer: "/" with code (WebServer.InterviewerCodes) and state (the
-// answers and page as URL-encoded pairs), "/signature" with name and data (PNG data URL), and
-// "/click" with a media button id when there is no window.external to call.
+// The page posts to the MobileServer "/" with code (WebServer.InterviewerCodes) and state (the
+// answers and page as URL-encoded pairs). Media buttons and signatures call
+// window.external.MediaClick (a signature as "signaturesave_<PNG data URL>_<id>"), or post
+// "/click" with that id when there is no window.external to call.
 var Interviewer = (function () {
     var BACK = 20000, RESET = 20001, NEXT = 20002, CLOSE = 20003, SAVE = 20004,
         SYSTEM_ID = 20011, FILE_NOT_FOUND = 20015, NOT_A_SURVEY_FILE = 20017;
@@ -267,18 +268,15 @@ var Interviewer = (function () {
                 post('click', { id: id });
             }
         },
-        // Sends the drawn signature to be kept as a PNG, or clears it.
+        // Sends the drawn signature to the host to be kept as a PNG, or clears it.
         signature: function (id, clear) {
             var canvas = document.getElementById(id + '_canvas');
             if (clear) {
                 canvas.getContext('2d').clearRect(0, 0, canvas.width, canvas.height);
             }
-            post('signature', { name: id, data: clear ? '' : canvas.toDataURL('image/png') }, function (file) {
-                var value = file ? '[file]' + file + '[/file]' : '';
-                document.getElementById(id + '_1').value = value;
-                answers[id + '_1'] = value;
-                document.getElementById(id + '_saved').innerHTML = file ? 'Signature kept' : '';
-            });
+            Interviewer.media('signaturesave_' + (clear ? '' : canvas.toDataURL('image/png')) + '_' + id);
+            document.getElementById(id + '_1').value = answers[id + '_1'] = clear ? '' : 'signed';
+            document.getElementById(id + '_saved').innerHTML = clear ? '' : 'Signature kept';
         }
     };
 })();

@@ -36,15 +36,17 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void SavedPartialIsFoundResumedWithItsDataAndAttachmentsAndGoneAfterSubmit()
+        public void SavedPartialIsFoundResumedResavedUnderItsNameAndGoneAfterSubmit()
         {
             string folder = SurveyServer.NewSurvey("Inspect");
             var survey = SolvaTix.Utils.Locator.Survey;
             var partials = SolvaTix.Utils.Locator.Partials;
-            SurveyServer.Post("/signature", "name", "sign", "data", "data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png));
-            string signature = survey.Attachments["sign_1"];
+            // A signature as SurveyUI.HandleSignatureSave attaches it.
+            string signature = Path.Combine(survey.AttachmentsSavePath(), "Signature.png");
+            File.WriteAllBytes(signature, SurveyServer.Png);
+            survey.Attachments["sign_1"] = signature;
             string name = partials.CreateNewPartialName(folder);
-            SaveAs("page=2&visit=No", name);
+            SaveAs("page=1", name);
 
             Assert.Equal("Partial 1", name);
             Assert.True(partials.HasPartials(folder));
@@ -52,6 +54,14 @@ namespace SymeMex.Tests
             Assert.Equal("Partial 2", partials.CreateNewPartialName(folder));
             Assert.Empty(survey.Attachments);
 
+            partials.LoadPartials();
+            partials.Resume(partials.Partials.Single());
+            // Abandoned: the screen clears the state and restarts; the new interview is no partial.
+            survey.InterviewData = string.Empty;
+            MobileServer.Instance.Start(true);
+            Assert.Empty(survey.PartialSaveName);
+            partials.Resume(partials.Partials.Single());
+            SaveAs("page=2&visit=No", survey.PartialSaveName);
             partials.LoadPartials();
             partials.Resume(partials.Partials.Single());
             MobileServer.Instance.Start(true);
@@ -68,29 +78,25 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void DeletedPartialTakesItsAttachmentsAndASavedNameIsKeptOnResave()
+        public void DeletedPartialTakesItsAttachmentsAndTheListKeepsNaturalOrder()
         {
             string folder = SurveyServer.NewSurvey("Audit");
             var survey = SolvaTix.Utils.Locator.Survey;
             var partials = SolvaTix.Utils.Locator.Partials;
-            SaveAs("page=1", "first");
-            SurveyServer.Post("/signature", "name", "sign", "data", "data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png));
-            string signature = survey.Attachments["sign_1"];
-            SaveAs("page=2", "second");
+            SaveAs("page=1", "Partial 10");
+            // A signature as SurveyUI.HandleSignatureSave attaches it.
+            string signature = Path.Combine(survey.AttachmentsSavePath(), "Signature.png");
+            File.WriteAllBytes(signature, SurveyServer.Png);
+            survey.Attachments["sign_1"] = signature;
+            SaveAs("page=2", "Partial 9");
 
             partials.LoadPartials();
-            Assert.Equal(new[] { "first", "second" }, partials.Partials.Select(p => p.PartialSaveName).ToArray());
-            partials.Resume(partials.Partials[0]);
-            SaveAs("page=3", survey.PartialSaveName);
-            partials.LoadPartials();
-            Assert.Equal("page=3", partials.Partials[0].SurveyStateData);
-            Assert.Equal(2, partials.Partials.Count);
-
-            partials.Delete(partials.Partials[1]);
+            Assert.Equal(new[] { "Partial 9", "Partial 10" }, partials.Partials.Select(p => p.PartialSaveName).ToArray());
+            partials.Delete(partials.Partials[0]);
 
             Assert.False(File.Exists(signature));
-            Assert.False(partials.PartialExists("Audit", "second"));
-            Assert.Equal(new[] { "first" }, partials.Partials.Select(p => p.PartialSaveName).ToArray());
+            Assert.False(partials.PartialExists("Audit", "Partial 9"));
+            Assert.Equal(new[] { "Partial 10" }, partials.Partials.Select(p => p.PartialSaveName).ToArray());
             Assert.True(partials.HasPartials(folder));
         }
     }

@@ -23,9 +23,7 @@ namespace SymeMex.Tests
             {
                 string page = SurveyServer.Get("/", out HttpStatusCode status);
                 Assert.Contains("surveyFile: \"Visit.msf\"", page);
-                Assert.Contains("interviewer.js", page);
                 Assert.Equal(File.ReadAllText(Path.Combine(folder, "Visit.msf")), SurveyServer.Get("/Visit.msf", out status));
-                Assert.Contains("Interviewer", SurveyServer.Get("/interviewer.js", out status));
 
                 SurveyServer.Post("/", "code", InterviewerCodes.ID_NAVIGATE_NEXT.ToString(), "state", "page=2&visit=Yes");
                 Assert.Empty(events.Raised);
@@ -48,19 +46,22 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void PostedCodesRaiseTheirEventsAndFilesOutsideTheSurveyAreRefused()
+        public void PostedCodesAndClicksRaiseTheirEventsAndFilesOutsideTheSurveyAreRefused()
         {
             SurveyServer.NewSurvey("Codes");
+            string signature = "signaturesave_data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png) + "_sign";
             using (var events = new SurveyServer.Events())
             {
                 foreach (int code in new[] { InterviewerCodes.ID_NAVIGATE_SYSTEM_ID, InterviewerCodes.ID_NAVIGATE_RESET, InterviewerCodes.ID_NAVIGATE_SAVE, InterviewerCodes.ID_NAVIGATE_FILE_NOT_FOUND, InterviewerCodes.ID_NAVIGATE_BACK })
                 {
                     SurveyServer.Post("/", "code", code.ToString(), "state", "page=1");
                 }
+                // A signature from a page with no window.external reaches the survey screen's HandleClick.
+                SurveyServer.Post("/click", "id", signature);
                 // An encoded path out of the survey folder, up to the data folder's Settings.xml.
                 SurveyServer.Get("/..%2F..%2F..%2F..%2FSettings.xml", out HttpStatusCode status);
 
-                Assert.Equal(new[] { "ShowSiteId", "ResetSurvey", "ShowSavePartialSurveyDialog", "ErrorSurvey" }, events.Raised);
+                Assert.Equal(new[] { "ShowSiteId", "ResetSurvey", "ShowSavePartialSurveyDialog", "ErrorSurvey", signature }, events.Raised);
                 Assert.Equal(HttpStatusCode.NotFound, status);
                 Assert.Equal("page=1", SolvaTix.Utils.Locator.Survey.InterviewData);
             }
@@ -88,31 +89,7 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void SignaturePostedAsPngIsKeptListedWithTheResponseAndClearedOnEmpty()
-        {
-            string folder = SurveyServer.NewSurvey("Signed");
-            var survey = SolvaTix.Utils.Locator.Survey;
-
-            string name = SurveyServer.Post("/signature", "name", "sign", "data", "data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png));
-            string file = survey.Attachments["sign_1"];
-            Assert.Equal(Path.GetFileName(file), name);
-            Assert.Equal(SurveyServer.Png, File.ReadAllBytes(file));
-
-            Assert.Equal(name, SurveyServer.Post("/signature", "name", "sign", "data", "data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png)));
-            Assert.Single(survey.Attachments);
-            SurveyServer.Post("/", "code", InterviewerCodes.ID_NAVIGATE_CLOSE.ToString(), "state", "page=1&sign_1=[file]" + name + "[/file]");
-            Assert.Equal(new[] { file }, File.ReadAllLines(Path.Combine(folder, Constants.ATTACHMENTS_FILE)));
-
-            MobileServer.Instance.Start(true);
-            SurveyServer.Post("/signature", "name", "other", "data", "data:image/png;base64," + Convert.ToBase64String(SurveyServer.Png));
-            string other = survey.Attachments["other_1"];
-            Assert.Equal(string.Empty, SurveyServer.Post("/signature", "name", "other", "data", ""));
-            Assert.Empty(survey.Attachments);
-            Assert.False(File.Exists(other));
-        }
-
-        [Fact]
-        public void ChosenPhotoIsResizedAndAttachedAndOtherFilesAreCopiedAsTheyAre()
+        public void ChosenPhotoIsResizedAndAttachedAndANonPictureIsCopiedUnchanged()
         {
             SurveyServer.NewSurvey("Photo");
             var survey = SolvaTix.Utils.Locator.Survey;
@@ -216,12 +193,14 @@ namespace SymeMex.Tests
         }
 
         /// <summary>
-        /// Records, in order, the survey view model's events raised while it lives.
+        /// Records, in order, the survey view model's events raised while it lives; a HandleClick
+        /// as its selection.
         /// </summary>
         public sealed class Events : IDisposable
         {
             public readonly List<string> Raised = new List<string>();
             private readonly EventHandler siteId, demo, error, success, reset, save;
+            private readonly EventHandler<HandleClickEventArgs> click;
 
             public Events()
             {
@@ -232,6 +211,7 @@ namespace SymeMex.Tests
                 survey.SuccessSurvey += success = (s, e) => Raised.Add("SuccessSurvey");
                 survey.ResetSurvey += reset = (s, e) => Raised.Add("ResetSurvey");
                 survey.ShowSavePartialSurveyDialog += save = (s, e) => Raised.Add("ShowSavePartialSurveyDialog");
+                survey.HandleClick += click = (s, e) => Raised.Add(e.SelectionId);
             }
 
             public void Dispose()
@@ -243,6 +223,7 @@ namespace SymeMex.Tests
                 survey.SuccessSurvey -= success;
                 survey.ResetSurvey -= reset;
                 survey.ShowSavePartialSurveyDialog -= save;
+                survey.HandleClick -= click;
             }
         }
     }

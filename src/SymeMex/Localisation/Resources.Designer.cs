@@ -84,6 +84,7 @@ namespace SymeMex.Localisation
         public static string SyncLabelDownloadSurveysError { get { return ResourceManager.GetString("SyncLabelDownloadSurveysError", Culture); } }
         public static string SyncLabelEncryptionKey { get { return ResourceManager.GetString("SyncLabelEncryptionKey", Culture); } }
         public static string SyncLabelEncryptionKeyError { get { return ResourceManager.GetString("SyncLabelEncryptionKeyError", Culture); } }
+        public static string SyncLabelEncryptionKeyReceived { get { return ResourceManager.GetString("SyncLabelEncryptionKeyReceived", Culture); } }
         public static string SyncLabelLoginFailed { get { return ResourceManager.GetString("SyncLabelLoginFailed", Culture); } }
         public static string SyncLabelNoConnection { get { return ResourceManager.GetString("SyncLabelNoConnection", Culture); } }
         public static string SyncLabelResultsComplete { get { return ResourceManager.GetString("SyncLabelResultsComplete", Culture); } }

@@ -60,7 +60,7 @@ namespace SymeMex.Models
         }
 
         /// <summary>
-        /// Reads the partial saves of the survey in Locator.Survey into Partials, by name.
+        /// Reads the partial saves of the survey in Locator.Survey into Partials, in natural order of name.
         /// </summary>
         public void LoadPartials()
         {
@@ -80,7 +80,7 @@ namespace SymeMex.Models
                     }
                 }
             }
-            Partials = partials.OrderBy(p => p.PartialSaveName).ToList();
+            Partials = partials.OrderBy(p => p.PartialSaveName, Comparer<string>.Create(SurveyManager.CompareNatural)).ToList();
             SelectedPartial = null;
         }
 
@@ -99,7 +99,7 @@ namespace SymeMex.Models
         {
             if (partial.Attachments != null)
             {
-                foreach (string file in partial.Attachments.Values)
+                foreach (string file in partial.Attachments.Values.Where(File.Exists))
                 {
                     File.Delete(file);
                 }

@@ -175,6 +175,7 @@ namespace SymeMex.Models
             {
                 Attachments = new AttachmentsDict<string, string>();
                 HasPartial = false;
+                PartialSaveName = string.Empty;
             }
         }
 
@@ -351,30 +352,6 @@ namespace SymeMex.Models
         }
 
         /// <summary>
-        /// Saves a signature drawn on the page (a PNG data URL) as the attachment of field
-        /// "&lt;fieldName&gt;_1", reusing that field's file; an empty value removes it. Returns the
-        /// file's name, or an empty string when nothing is attached.
-        /// </summary>
-        public string SaveSignature(string fieldName, string dataUrl)
-        {
-            string key = fieldName + "_1";
-            string file;
-            if (!Attachments.TryGetValue(key, out file))
-            {
-                file = Path.Combine(AttachmentsSavePath(), "Signature" + Guid.NewGuid().ToString() + ".png");
-            }
-            if (string.IsNullOrEmpty(dataUrl))
-            {
-                File.Delete(file);
-                Attachments.Remove(key);
-                return string.Empty;
-            }
-            File.WriteAllBytes(file, Convert.FromBase64String(dataUrl.Substring(dataUrl.IndexOf(',') + 1)));
-            Attachments[key] = file;
-            return Path.GetFileName(file);
-        }
-
-        /// <summary>
         /// The onclick script, as a quoted JavaScript string, of a media button.
         /// </summary>
         public string MediaCall(MediaClickOptions option, string type, string name)
@@ -409,7 +386,7 @@ namespace SymeMex.Models
         }
 
         /// <summary>
-        /// A media button clicked on a page that has no window.external to call.
+        /// A media button or signature click on a page that has no window.external to call.
         /// </summary>
         internal void DoHandleClick(string selection)
         {

@@ -54,14 +54,14 @@ namespace SymeMex.UI
             SurveyData survey = Locator.SelectSurveys.SelectedItem;
             if (survey != null)
             {
-                OpenSurvey(survey, string.Empty, survey.HasPartials);
+                OpenSurvey(survey, survey.HasPartials);
             }
         }
 
         /// <summary>
         /// Opens a survey named by its folder, name, display name or survey file (the command
-        /// line's survey), resuming partialName when one is given; with showPartials a survey that
-        /// has partial saves opens on the ManagePartials screen.
+        /// line's survey); partialName is not used. With showPartials a survey that has partial
+        /// saves opens on the ManagePartials screen.
         /// </summary>
         public void OpenSurvey(string survey, string partialName, bool showPartials)
         {
@@ -77,10 +77,10 @@ namespace SymeMex.UI
                 MessageBox.ShowErrorMessage(SymeMex.Localisation.Resources.SurveyNotFoundMessage + " " + survey);
                 return;
             }
-            OpenSurvey(found, partialName, showPartials);
+            OpenSurvey(found, showPartials);
         }
 
-        private void OpenSurvey(SurveyData survey, string partialName, bool showPartials)
+        private void OpenSurvey(SurveyData survey, bool showPartials)
         {
             Locator.Survey.SetupSurvey(survey.folder, survey.msf);
             // The command line's -c, -i and -o apply to every survey opened.
@@ -90,11 +90,7 @@ namespace SymeMex.UI
             {
                 Locator.Survey.TimeoutRunningSurvey = MainWindow.nTimeout;
             }
-            if (!string.IsNullOrEmpty(partialName))
-            {
-                Locator.Partials.Resume(SurveySaveFile.Load(SurveySaveFile.PathOf(survey.folder, partialName)));
-            }
-            else if (showPartials && Locator.Partials.HasPartials(survey.folder))
+            if (showPartials && Locator.Partials.HasPartials(survey.folder))
             {
                 GoToScreen(Screen.ManagePartials);
                 return;

@@ -98,11 +98,15 @@ namespace SymeMex.Operations.Services
                 case SyncMessageConstants.WM_USER_RESULTS_UPLOAD_LOGIN_FAILED:
                     return Resources.SyncLabelLoginFailed;
                 case SyncMessageConstants.WM_USER_DOWNLOAD_KEY_SUCCESS:
-                    return Resources.SyncLabelEncryptionKey;
+                    return Resources.SyncLabelEncryptionKeyReceived;
                 case SyncMessageConstants.WM_USER_DOWNLOAD_KEY_FAILED:
                     return Resources.SyncLabelDownloadKeyFailed;
-                default:
+                case SyncMessageConstants.WM_USER_SURVEY_UPDATE_NO_CONNECTION:
+                case SyncMessageConstants.WM_USER_RESULTS_NO_CONNECTION:
+                case SyncMessageConstants.WM_USER_DOWNLOAD_KEY_NO_CONNECTION:
                     return Resources.SyncLabelNoConnection;
+                default:
+                    return "Reply " + code;
             }
         }
 

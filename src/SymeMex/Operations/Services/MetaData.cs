@@ -1,6 +1,7 @@
 namespace SymeMex.Operations.Services
 {
     using System.IO;
+    using System.Xml;
     using System.Xml.Serialization;
 
     /// <summary>
@@ -12,11 +13,12 @@ namespace SymeMex.Operations.Services
 
         public override string ToString()
         {
-            using (var writer = new StringWriter())
+            var text = new StringWriter();
+            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
-                new XmlSerializer(typeof(MetaData)).Serialize(writer, this);
-                return writer.ToString();
+                new XmlSerializer(typeof(MetaData)).Serialize(writer, this, new XmlSerializerNamespaces(new[] { XmlQualifiedName.Empty }));
             }
+            return text.ToString();
         }
     }
 }
