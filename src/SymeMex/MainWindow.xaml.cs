@@ -127,6 +127,10 @@ namespace SymeMex
                 // pushed. With auto-login, OnCMDLogin may open the survey when login finishes.
                 if (CommandLineOptions())
                 {
+                    if (!string.IsNullOrEmpty(strTitle))
+                    {
+                        Title = strTitle;
+                    }
                     if (Settings.Instance.DemoMode)
                     {
                         GoToScreen(Screen.SelectSurvey);
