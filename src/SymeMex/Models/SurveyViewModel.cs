@@ -417,10 +417,7 @@ namespace SymeMex.Models
 
         private void Raise(EventHandler handler)
         {
-            DispatchAdapter.Invoke(() =>
-            {
-                handler?.Invoke(this, EventArgs.Empty);
-            });
+            DispatchAdapter.Invoke(() => RaiseEvent(handler));
         }
     }
 }
