@@ -351,6 +351,8 @@ namespace SymeMex
         // Command line parameters are available now, so see if work is to be done
         private void OnCMDLogin(object sender, object e)
         {
+            // Only the command-line sign-in opens its survey; later sign-ins leave it alone.
+            SolvaTix.Utils.Locator.Login.WorkEnded -= new EventHandler(OnCMDLogin);
             if (SolvaTix.Utils.Locator.Login.LoginOK)
             {
                 // This control is only used to open the survey and is not added to mainGrid here.
@@ -902,6 +904,7 @@ namespace SymeMex
                     if (strBits[strBits.Length - 1] == strname)
                     {
                         PopScreen(false, null);
+                        iScreenCount = iScreenCount - 1;
                         return;
                     }
                 }

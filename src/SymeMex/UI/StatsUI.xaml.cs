@@ -40,6 +40,15 @@ namespace SymeMex.UI
         }
 
         /// <summary>
+        /// Reloads the shared statistics so responses kept or sent since the last visit show.
+        /// </summary>
+        public override void InitialiseControl()
+        {
+            base.InitialiseControl();
+            Locator.Stats.Load();
+        }
+
+        /// <summary>
         /// Saves before handing back to the base, whose return value (always true there) is passed
         /// through unchanged.
         /// </summary>

@@ -12,7 +12,7 @@ namespace SymeMex.Operations.Commands
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public CancellationTokenSource TokenSource { get; set; }
+        public CancellationTokenSource TokenSource { get; set; } = new CancellationTokenSource();
 
         protected void RaisePropertyChanged(string propertyName)
         {
