@@ -9,7 +9,7 @@ namespace SolvaTix
     public static class Zip
     {
         /// <summary>
-        /// Packs the files, each under its own name, into a new zip.
+        /// Packs the files, each under its own name, into a new zip; a zip that fails is removed.
         /// </summary>
         public static bool ZipFiles(IEnumerable<string> files, string zipPath)
         {
@@ -31,6 +31,10 @@ namespace SolvaTix
             catch (Exception ex)
             {
                 Logging.Instance.LogMessage("ZipFiles exception: " + ex.ToString());
+                if (File.Exists(zipPath))
+                {
+                    File.Delete(zipPath);
+                }
                 return false;
             }
         }

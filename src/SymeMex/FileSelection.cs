@@ -69,9 +69,9 @@ namespace SymeMex
                 //if photo, expect size in third position
                 if (type == UploadType.Photo)
                 {
-                    // When the third part is a size, the name is the fourth part; with only three
-                    // parts this indexing throws.
-                    if (Enum.TryParse(bits[2], true, out imageSize))
+                    // When the third part is a size and a fourth part follows, the name is the fourth
+                    // part; with only three parts the third is the name.
+                    if (bits.Length > 3 && Enum.TryParse(bits[2], true, out imageSize))
                     {
                         name = bits[3];                       
                     }
@@ -159,17 +159,21 @@ namespace SymeMex
         {
             bool success = false;
             String js = string.Empty;
-            // A field that already has an attachment has its old file deleted first; if the delete
-            // fails, the stored path is left unchanged and no script runs.
+            // A field that already has an attachment records the new file, then deletes the old one
+            // unless the new copy replaced it at the same path; a failed delete only leaves the old
+            // file behind.
             if (Utils.Locator.Survey.Attachments.ContainsKey(id))
             {                
                 string oldFile = Utils.Locator.Survey.Attachments[id];               
                 Logging.Instance.LogMessage("Updated attachment for field " + id + " from " + oldFile + "to " + filepath);
                 try
                 {
-                    File.Delete(oldFile);
                     Utils.Locator.Survey.Attachments[id] = filepath;
                     success = true;
+                    if (!string.Equals(oldFile, filepath, StringComparison.OrdinalIgnoreCase))
+                    {
+                        File.Delete(oldFile);
+                    }
                 }
                 catch (Exception e)
                 {
@@ -257,13 +261,12 @@ namespace SymeMex
                         js += "oLabel.setAttribute('id', '" + EscapeForJs(name) + "_info_label'); } ";
                         js += "oLabel.innerHTML = '&nbsp;File attached'; ";
                         js += "if (insertLabel == true) { ";
-                        js += "oLabel.setAttribute('for', button); ";
+                        js += "oLabel.setAttribute('for', button.id); ";
                         js += "parent.insertBefore(oLabel, button.nextSibling); }";
                         break;
                 }
             }
-            // Script runs for a success and for a missing file alert; a failed delete leaves it
-            // empty, so nothing runs.
+            // Script runs for a success and for a missing file alert.
             if (js != string.Empty)
             {
                 Utils.Locator.Survey.DoRunJavascript(js, true);
@@ -353,9 +356,8 @@ namespace SymeMex
                         }
                        break;
                     default: 
-                        // File.Copy without overwrite throws if a file with that name is already
-                        // attached, unlike the photo path.
-                        File.Copy(sourcefilepath, filepath);
+                        // Like the photo path, a file with the same name is overwritten.
+                        File.Copy(sourcefilepath, filepath, true);
                         AttachFileToSurvey(filepath, 0); 
                         break;
                 }           

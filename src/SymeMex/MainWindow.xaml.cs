@@ -389,6 +389,7 @@ namespace SymeMex
         /// </summary>
         public void ScreenToMaximised(bool storeState = false)
         {
+            buttonScreenNormal.SetImage1("ScreenNormal.png");
             this.WindowState = WindowState.Maximized;
             if (storeState)
             {
@@ -724,7 +725,7 @@ namespace SymeMex
         }
 
         /// <summary>
-        /// Acts on the top child: it is removed without UnloadScreen when its type is
+        /// Acts on the child just below the top: it is unloaded and removed when its type is
         /// SymeMex.UI.strname, otherwise nothing changes.
         /// </summary>
         public void RemovePageBeforeCurrent(string strname)
@@ -732,9 +733,10 @@ namespace SymeMex
             System.Type type = System.Type.GetType("SymeMex.UI." + strname);
             if (type != null)
             {
-                if (mainGrid.Children[mainGrid.Children.Count - 1].GetType() == type)
+                if (mainGrid.Children[mainGrid.Children.Count - 2].GetType() == type)
                 {
-                    mainGrid.Children.RemoveAt(mainGrid.Children.Count - 1);
+                    ((Base)mainGrid.Children[mainGrid.Children.Count - 2]).UnloadScreen();
+                    mainGrid.Children.RemoveAt(mainGrid.Children.Count - 2);
                     iScreenCount--;
                 }
             }

@@ -93,10 +93,9 @@ namespace SymeMex
                     Type = StatType.Completed
                 };
                 StatsFile._data.Add(completed);               
-                // Success is set before the write, but a failed write is caught below, so the
-                // method then returns false.
-                success = true;
+                // Success is set after the write, so a failed write, caught below, returns false.
                 Write(_data);
+                success = true;
             }
             catch (Exception ex)
             {
@@ -125,9 +124,9 @@ namespace SymeMex
                     Type = StatType.Uploaded
                 };
                 StatsFile._data.Add(uploaded);
-                success = true;
 
                 Write(_data);
+                success = true;
             }
             catch (Exception ex)
             {

@@ -88,8 +88,8 @@ namespace SymeMex
 						strCurrentVersion = System.IO.File.ReadAllText(strVersionFile);
 
 						// Drops one leading non-digit, e.g. "v4.2" becomes "4.2", so the "4." test
-						// in UpgradeSettings can match.
-						if (!char.IsDigit(strCurrentVersion.ToCharArray()[0]))
+						// in UpgradeSettings can match. An empty file stays empty.
+						if (strCurrentVersion.Length > 0 && !char.IsDigit(strCurrentVersion.ToCharArray()[0]))
 						{
 							strCurrentVersion = strCurrentVersion.Remove(0, 1);
 						}
@@ -400,7 +400,7 @@ namespace SymeMex
 						{
 							iRead = input.Read(buffer, 0, 65535);
 							writer.Write(buffer, 0, iRead);
-						} while (iRead == 65535);
+						} while (iRead > 0);
 					}
 				}
 			}
@@ -865,12 +865,12 @@ namespace SymeMex
 				var backupStatsFile = Path.Combine(AppData.DataFolder, "StatsBackup.txt");
 				if(File.Exists(statsFile) && !File.Exists(backupStatsFile))
 				{
+					// Save old stats file as a backup, before LoadOldStats deletes it
+					File.Copy(statsFile, backupStatsFile);
+
 					// Import stats into new file
 					var stats = LoadOldStats(); // Read Data
 					StatsFile.Write(stats);
-
-					// Save old stats file as a backup
-					File.Copy(statsFile, backupStatsFile);
 
 					// Delete old stats file
 					File.Delete(statsFile);

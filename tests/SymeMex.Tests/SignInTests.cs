@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel;
 using System.IO;
+using System.ServiceModel.Channels;
 using System.Threading;
 using CyveNex;
+using CyveNex.WebServices;
 using SymeMex.Localisation;
 using SymeMex.Models;
 using Xunit;
@@ -21,6 +24,7 @@ namespace SymeMex.Tests
             server = new SyncServer.SyncServer(serverData, SyncServer.SyncServer.FreePort());
             SyncServer.SyncServer.AddUser(serverData, "anna", "secret");
             SyncServer.SyncServer.AddUser(serverData, "moved", "secret", server.Url.Replace("/CyveNexServer", "/moved/CyveNexServer"));
+            SyncServer.SyncServer.AddUser(serverData, "lost", "secret", "no address");
             server.Start();
             Settings.Instance.Url = server.Url;
             Settings.Instance.SubsServerUrl = server.DirectoryUrl;
@@ -73,6 +77,42 @@ namespace SymeMex.Tests
             Settings.Instance.UseSubsServer = false;
             Assert.True(SignIn("moved", "secret"));
             Assert.Contains("/moved/", UsersData.Instance.LoggedInUser.Url);
+        }
+
+        [Fact]
+        public void AnAddressTheClientCannotUseIsNoConnectionAndHttpsCarriesBothCertificateLayers()
+        {
+            Settings.Instance.UseSubsServer = true;
+            Assert.False(SignIn("lost", "secret"));
+            Assert.Equal(Resources.SyncLabelNoConnection, login.NotifyText);
+
+            BindingElementCollection https = ((CustomBinding)WebServiceSSLHelper.CreateBinding(true, "https://127.0.0.1/")).Elements;
+            Assert.NotNull(https.Find<SecurityBindingElement>());
+            Assert.True(https.Find<HttpsTransportBindingElement>().RequireClientCertificate);
+        }
+
+        [Fact]
+        public void ARunningLoginCanBeCancelled()
+        {
+            var release = new ManualResetEventSlim();
+            var ended = new ManualResetEventSlim();
+            PropertyChangedEventHandler hold = (s, e) => release.Wait(20000);
+            EventHandler end = (s, e) => ended.Set();
+            login.Username = "anna";
+            login.Password = "secret";
+            login.PropertyChanged += hold;
+            login.WorkEnded += end;
+
+            login.Login();
+            bool canCancel = login.CanCancel();
+            login.Cancel();
+            login.PropertyChanged -= hold;
+            release.Set();
+
+            Assert.True(ended.Wait(20000));
+            login.WorkEnded -= end;
+            Assert.True(canCancel);
+            Assert.True(login.TokenSource.IsCancellationRequested);
         }
 
         [Fact]

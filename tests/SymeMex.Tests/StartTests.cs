@@ -41,6 +41,22 @@ namespace SymeMex.Tests
             Assert.Equal(new[] { StatType.Completed, StatType.Uploaded }, StatsFile.Read().Select(s => s.Type).ToArray());
             Assert.Equal(AppData.Version, File.ReadAllText(Path.Combine(data, "Version.txt")));
             Assert.False(File.Exists(Path.Combine(data, "Settings.txt")));
+            Assert.StartsWith("01/02/2024,10:00", File.ReadAllText(Path.Combine(data, "StatsBackup.txt")));
+        }
+
+        [Fact]
+        public void AnEmptyVersionFileStillLeadsToAFullStart()
+        {
+            string data = TestEnvironment.Init();
+            SurveyManager.Instance.Initialise();
+            Directory.CreateDirectory(Path.Combine(data, "Users"));
+            File.WriteAllText(Path.Combine(data, "Version.txt"), string.Empty);
+            Settings.Instance.DemoMode = false;
+
+            SurveyManager.Instance.Initialise();
+
+            Assert.Equal(AppData.Version, File.ReadAllText(Path.Combine(data, "Version.txt")));
+            Assert.True(Settings.Instance.DemoMode);
         }
 
         [Fact]

@@ -112,6 +112,11 @@ namespace SymeMex.Tests
                 Assert.Equal(copy, survey.Attachments["picture_1"]);
                 Assert.Contains("[file]wide.png[/file]", script);
                 Assert.Contains("window.external.MediaClick('filedelete_photo_picture')", script);
+
+                // The same file chosen again replaces the copy it lands on, and stays attached.
+                FileSelection.ImageResizeAndCopy(source, copy, ImageSize.Small, out thumbnailHeight);
+                FileSelection.AttachFileToSurvey(copy, UploadType.Photo, "picture_1", "picture", "fileupload_photo_small_picture", thumbnailHeight);
+                Assert.True(File.Exists(copy));
             }
             finally
             {
@@ -122,6 +127,16 @@ namespace SymeMex.Tests
             FileSelection.ImageResizeAndCopy(source, copy, ImageSize.Small, out int height);
             Assert.Equal(0, height);
             Assert.Equal("not a picture", File.ReadAllText(copy));
+        }
+
+        [Fact]
+        public void AButtonWithOnlyASizeOrANumberAfterPhotoNamesTheField()
+        {
+            FileSelection.ParseUploadClass("fileupload_photo_small", out MediaClickOptions action, out UploadType type, out string id, out string name, out ImageSize size);
+            Assert.Equal(("small", "small_1", ImageSize.Medium), (name, id, size));
+
+            FileSelection.ParseUploadClass("fileupload_photo_5", out action, out type, out id, out name, out size);
+            Assert.Equal(("5", "5_1"), (name, id));
         }
 
         private static int Completed(string survey)

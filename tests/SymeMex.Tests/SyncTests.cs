@@ -126,6 +126,61 @@ namespace SymeMex.Tests
         }
 
         [Fact]
+        public async Task ACancelledSyncSaysSoAndEndsBeforeAnotherCanStart()
+        {
+            bool canSyncAfterCancel = true;
+            bool ended = false;
+            EventHandler cancel = (s, e) => { sync.Cancel(); canSyncAfterCancel = sync.CanSync; };
+            EventHandler end = (s, e) => ended = true;
+            sync.WorkStarted += cancel;
+            sync.WorkEnded += end;
+
+            await sync.Sync();
+
+            sync.WorkStarted -= cancel;
+            sync.WorkEnded -= end;
+            Assert.False(canSyncAfterCancel);
+            Assert.True(ended);
+            Assert.Equal(Resources.SyncLabelCancelled, sync.SyncLabelText);
+            Assert.True(sync.CanSync);
+        }
+
+        [Fact]
+        public void AResponseTheServerHasButWillNotFinishStaysOnTheDevice()
+        {
+            string visit = DeviceSurvey("visit", "Visit", "1", "***START SURVEY DATA***\r\nq1=yes\r\n");
+            SyncServer.SyncServer.AddSurvey(serverData, "anna", "visit", "Visit", "1", "Live", new Dictionary<string, byte[]> { { "visit.msf", Bytes("v1") } });
+            ResultsUploadService.CopyOutResponse(UsersData.Instance.LoggedInUser, visit, FolderHelper.ResultsFolder);
+            string zip = Directory.GetFiles(FolderHelper.ResultsFolder, "*.zip").Single();
+            // The server already holds every part of it, and the password has since changed.
+            Directory.CreateDirectory(Path.Combine(serverData, "results", "anna"));
+            File.Copy(zip, Path.Combine(serverData, "results", "anna", Path.GetFileName(zip).Split('.')[1] + ".zip"));
+            SyncServer.SyncServer.AddUser(serverData, "anna", "changed");
+
+            ResultsUploadService.SendResults(CancellationToken.None);
+
+            Assert.True(File.Exists(zip));
+        }
+
+        [Fact]
+        public void ResultsTheUploadCannotPackOrNameAreKept()
+        {
+            string visit = DeviceSurvey("visit", "Visit", "1", string.Empty);
+            File.WriteAllText(Path.Combine(visit, Constants.RESPONSES_FILE), "no response markers");
+
+            ResultsUploadService.CopyOutResponse(UsersData.Instance.LoggedInUser, visit, FolderHelper.ResultsFolder);
+
+            Assert.Equal("no response markers", File.ReadAllText(Path.Combine(visit, Constants.RESPONSES_FILE)));
+            Assert.Empty(Directory.GetFiles(FolderHelper.ResultsFolder));
+            string unnamed = Path.Combine(FolderHelper.ResultsFolder, "Visit.notaguid.1.zip");
+            using (ZipArchive zip = ZipFile.Open(unnamed, ZipArchiveMode.Create))
+            {
+                zip.CreateEntry("results.txt");
+            }
+            Assert.False(new ResponsesIndexEntry(unnamed).IsValid);
+        }
+
+        [Fact]
         public void ASurveyTheServerCannotDeliverIsReportedAndTheOthersStillLand()
         {
             SyncServer.SyncServer.AddSurvey(serverData, "anna", "gone", "Gone", "1", "Live", new Dictionary<string, byte[]> { { "gone.msf", Bytes("x") } });

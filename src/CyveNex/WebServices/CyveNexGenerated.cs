@@ -121,7 +121,7 @@ namespace CyveNex.WebServices
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-	[System.Xml.Serialization.XmlRootAttribute(ElementName="IntGetSurveysAvailableResponse", Namespace="http://www.talvefen.com/")]
+	[System.Xml.Serialization.XmlRootAttribute(ElementName="GetCapabilitiesResponse", Namespace="http://www.talvefen.com/")]
 	public partial class GetCapabilitiesResponse
 	{
 		[System.Xml.Serialization.XmlArrayItemAttribute(IsNullable=false)]

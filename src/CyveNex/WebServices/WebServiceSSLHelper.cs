@@ -123,8 +123,8 @@ namespace CyveNex.WebServices
             );
 
             //Merge the 2 binding together so we can use the client certificate at transport level (1st element) and the endpoint certificate
-            //at WS level (2nd element)
-            serviceBinding.Elements[serviceBinding.Elements.Count - 1] = endpointCredentialBinding.Elements[endpointCredentialBinding.Elements.Count - 1];
+            //at WS level (2nd element): the security element goes first, and the transport stays last
+            serviceBinding.Elements.Insert(0, endpointCredentialBinding.Elements.Find<SecurityBindingElement>());
 
             // Sets SOAP 1.1 on the encoder to match the plain HTTP binding. Without it the message
             // versions of the two bindings would not line up.

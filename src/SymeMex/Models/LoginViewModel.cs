@@ -85,12 +85,11 @@ namespace SymeMex.Models
             TokenSource=new CancellationTokenSource();
             RaiseWorkStartedEvent();
   
-            // The login runs on a worker thread. WorkEnded is raised on the captured
-            // synchronization context, normally the UI thread, whether the login succeeded, failed
-            // or was cancelled.
+            // The login runs on a worker thread, and can be cancelled until it ends. WorkEnded is
+            // raised on the captured synchronization context, normally the UI thread, whether the
+            // login succeeded, failed or was cancelled.
             Task.Factory.StartNew(() => LoginService.Login())
-                .ContinueWith(t => RaiseWorkEndedEvent(), TaskScheduler.FromCurrentSynchronizationContext());
-            IsLoginRunning = false;
+                .ContinueWith(t => { IsLoginRunning = false; RaiseWorkEndedEvent(); }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public RelayCommand CancelCommand

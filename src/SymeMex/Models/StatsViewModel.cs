@@ -78,7 +78,7 @@ namespace SymeMex.Models
 
         /// <summary>
         /// Keeps DateFrom no later than DateTo by resetting the side that was just changed to
-        /// today. The reset writes the field directly, so no property change is raised for it.
+        /// today, and tells the view of the reset.
         /// </summary>
         void CheckDateTimeLimits(bool changedDateFrom = false)
         {
@@ -88,11 +88,13 @@ namespace SymeMex.Models
                 {
                     MessageBox.ShowErrorMessage(Resources.StatsDateToError);
                     _dateFrom = DateTime.Today;
+                    RaisePropertyChanged("DateFrom");
                 }
                 else
                 {
                     MessageBox.ShowErrorMessage(Resources.StatsDateFromError);
                     _dateTo = DateTime.Today;
+                    RaisePropertyChanged("DateTo");
                 }
             }
 
@@ -201,11 +203,12 @@ namespace SymeMex.Models
 
                         foreach (var f in filtered)
                         {
-                            // The key concatenates user and survey name, so "ab"+"c" and "a"+"bc"
-                            // share one summary row.
-                            if (!summaryTmp.ContainsKey(f.User + f.SurveyName))
+                            // The key joins user and survey name with a character neither holds, so
+                            // "ab"+"c" and "a"+"bc" keep their own rows.
+                            string key = f.User + "\0" + f.SurveyName;
+                            if (!summaryTmp.ContainsKey(key))
                             {
-                                summaryTmp.Add(f.User + f.SurveyName, new StatSummary()
+                                summaryTmp.Add(key, new StatSummary()
                                 {
                                     User = f.User,
                                     SurveyName = f.SurveyName,
@@ -216,8 +219,8 @@ namespace SymeMex.Models
 
                             // Only Completed and Uploaded records add to the totals; other types
                             // still create a row with zero counts.
-                            summaryTmp[f.User + f.SurveyName].CompletedCount += (f.Type == StatType.Completed ? f.Count : 0);
-                            summaryTmp[f.User + f.SurveyName].UploadedCount += (f.Type == StatType.Uploaded ? f.Count : 0);
+                            summaryTmp[key].CompletedCount += (f.Type == StatType.Completed ? f.Count : 0);
+                            summaryTmp[key].UploadedCount += (f.Type == StatType.Uploaded ? f.Count : 0);
                         }
 
                         SummaryViewList = summaryTmp

@@ -354,10 +354,21 @@ namespace SymeMex.Models
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 this.IsAutoSyncTimerRunning = false;
                 this.IsSyncRunning = false;
+                // A cancelled run says so; any other failure is reported as a sync error.
+                if (ex is OperationCanceledException)
+                {
+                    this.SyncLabelText = Resources.SyncLabelCancelled;
+                }
+                else
+                {
+                    Logging.Instance.LogMessage("Sync failed: " + ex.ToString());
+                    this.RaiseSyncErrorEvent();
+                }
+                this.RaiseWorkEndedEvent();
             }
         }
 
@@ -378,12 +389,11 @@ namespace SymeMex.Models
         {
             if ((this.IsSyncRunning) || (this.IsAutoSyncTimerRunning))
             {
-                // Both flags are cleared only when a token existed to cancel; otherwise they are
-                // left set.
+                // The auto-sync flag is cleared only when a token existed to cancel; a running sync
+                // clears its own flag when it ends, so no second run starts beside it.
                 if (this.TokenSource != null)
                 {
                     this.TokenSource.Cancel();
-                    this.IsSyncRunning = false;
                     this.IsAutoSyncTimerRunning = false;
                 }
                 else

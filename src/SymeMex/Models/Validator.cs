@@ -46,8 +46,10 @@ namespace SymeMex.Models
 
             if (!valueParsed)
             {
-                // This message is shown even when bShowMessageBox is false.
-                MessageBox.ShowErrorMessage(fieldlabel + Resources.ValidateIsNotNumber);
+                if (bShowMessageBox)
+                {
+                    MessageBox.ShowErrorMessage(fieldlabel + Resources.ValidateIsNotNumber);
+                }
                 return false;
             }
 

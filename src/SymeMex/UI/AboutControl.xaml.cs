@@ -23,18 +23,19 @@ namespace SymeMex.UI
         {
             base.InitialiseControl();
             webview.NavigateToString( Locator.About.AboutPage() );
-            // The handler is attached after the page is loaded, so it only sees later navigations
-            // such as link clicks.
+            // The string load navigates after the handler is attached, with no address; later
+            // navigations such as link clicks have one.
             webview.Navigating += webview_Navigating;
         }
 
         /// <summary>
-        /// Only the page loaded from a string (reported as about:blank) stays in the control. Any
-        /// link is cancelled here and opened by the system's default handler through Process.Start.
+        /// Only the page loaded from a string (reported with no address, or as about:blank) stays in
+        /// the control. Any link is cancelled here and opened by the system's default handler
+        /// through Process.Start.
         /// </summary>
         public void webview_Navigating( object sender, NavigatingCancelEventArgs e )
         {
-            if( !e.Uri.AbsoluteUri.ToString().Equals( "about:blank",
+            if( e.Uri != null && !e.Uri.AbsoluteUri.ToString().Equals( "about:blank",
                 StringComparison.InvariantCultureIgnoreCase ) )
             {
                 Process.Start( e.Uri.AbsoluteUri.ToString() );

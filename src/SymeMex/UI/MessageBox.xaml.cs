@@ -110,6 +110,7 @@ namespace SymeMex.UI
                 timer.Enabled = false;
                 timer = null;
             }
+            base.OnClosed( e );
         }
 
         /// <summary>

@@ -33,6 +33,7 @@ namespace SymeMex.UI
             Locator.Survey.ShowSiteId -= SiteId;
             Locator.Survey.DemoSurveySubmit -= DemoSurveySubmit;
             Locator.Survey.StartTimer -= StartSurveyTimer;
+            Locator.Survey.StopTimer -= StopSurveyTimer;
             Locator.Survey.ErrorSurvey -= ErrorSurvey;
             Locator.Survey.SuccessSurvey -= SuccessSurvey;
             Locator.Survey.ResetSurvey -= ResetSurvey;
@@ -56,6 +57,7 @@ namespace SymeMex.UI
             Locator.Survey.ShowSiteId -= SiteId;
             Locator.Survey.DemoSurveySubmit -= DemoSurveySubmit;
             Locator.Survey.StartTimer -= StartSurveyTimer;
+            Locator.Survey.StopTimer -= StopSurveyTimer;
             Locator.Survey.ErrorSurvey -= ErrorSurvey;
             Locator.Survey.SuccessSurvey -= SuccessSurvey;
             Locator.Survey.ResetSurvey -= ResetSurvey;
@@ -741,10 +743,10 @@ namespace SymeMex.UI
             // The hasPartial flag tells the page that a part-finished response exists for this
             // survey.
             string str = Locator.Survey.HasPartial ? "?hasPartial=1" : string.Empty;
-            string text = "http://localhost:" + WebServer.CsHTTPServer.portNum.ToString() + str;
+            string text = "http://localhost:" + WebServer.CsHTTPServer.portNum.ToString();
             // A random path segment between 1 and 64999 (the upper bound is exclusive) makes each
-            // navigation's address different from the last.
-            text = text + "/" + RandomNumber(1, 65000).ToString();
+            // navigation's address different from the last; the flag's query follows it.
+            text = text + "/" + RandomNumber(1, 65000).ToString() + str;
             Logging.Instance.LogMessage("NAVIGATE:" + text);
             webview.Navigate(new Uri(text));
         }
@@ -808,11 +810,15 @@ namespace SymeMex.UI
             SavePartialDialog savePartialDialog = new SavePartialDialog(partialName, renameExistingPartial);
             bool? dialogResult = savePartialDialog.ShowDialog();
             bool flag = true;
-            // Only an explicit true saves. A false or null dialog result keeps the timer paused.
+            // Only an explicit true saves. A false or null dialog result lets the timer go on.
             if (dialogResult.GetValueOrDefault() == flag && dialogResult != null)
             {
                 Locator.Survey.PartialSaveName = savePartialDialog.PartialName;
                 SavePartialAndClose();
+            }
+            else
+            {
+                WebServer.PauseTimer.Continue();
             }
         }
 

@@ -181,7 +181,7 @@ namespace SymeMex.Operations.Services
 
                     string newUrl;
                     // ErrorCode is overwritten with the directory lookup result, so the caller
-                    // sees that code rather than USER_MOVED.
+                    // sees that code rather than USER_MOVED, unless the URL did not change.
                     ErrorCode = GetURL(userToLogin.Username, out newUrl);
 
                     if (!string.IsNullOrWhiteSpace(newUrl))
@@ -197,6 +197,7 @@ namespace SymeMex.Operations.Services
                         else if(newUrl == GetCachedUrl(userToLogin.Username))
                         {
                             // try the old url and it works ok, just return the original failure.
+                            ErrorCode = REPLY_CODES.USER_MOVED;
                             SendReply(4155, (uint)ErrorCode);
                         }
                     }
@@ -267,6 +268,7 @@ namespace SymeMex.Operations.Services
                         Logging.Instance.LogMessage("RemoteLogin:client is null");
                         SendReply(4156, 0);
                         returnRet = REPLY_CODES.CONNECTION_FAILURE;
+                        doLogin = false;
                     }
                 }
                 catch (Exception ex)
@@ -274,8 +276,7 @@ namespace SymeMex.Operations.Services
                     Logging.Instance.LogMessage("RemoteLogin: Exception creating client for cyvenex service:" + ex);
                     SendReply(4156, 0);
                     returnRet = REPLY_CODES.CONNECTION_FAILURE;
-                    // An exception here stops the login call; the other failure paths leave
-                    // doLogin set.
+                    // A missing client stops the login call.
                     doLogin = false;
                 }
             }

@@ -74,8 +74,8 @@ namespace SymeMex.Operations.Services
                     {
                         Filename = Path.GetFileName(path);
                         var temp = Guid.Empty;
-                        // A bad GUID leaves ResponseGuid empty and carries success into the count
-                        // step, so a valid count can still mark the entry valid.
+                        // A bad GUID leaves ResponseGuid empty and the entry not valid, whatever the
+                        // count.
                         success = Guid.TryParse(Filename.Split('.')[1], out temp);
                         if (success)
                         {
@@ -89,7 +89,7 @@ namespace SymeMex.Operations.Services
                     // With fewer than three parts, Count stays 0 and the earlier result stands.
                     if (split.Length >= 3)
                     {
-                        success = int.TryParse(split[2], out count);
+                        success = int.TryParse(split[2], out count) && success;
                     }
                     if (success)
                     {

@@ -453,6 +453,10 @@ namespace SymeMex.Operations.Services
                         File.Delete(resultsFile);
                     }
                 }
+                else
+                {
+                    bSuccess = false;
+                }
             }
             catch (Exception e)
             {
@@ -785,8 +789,7 @@ namespace SymeMex.Operations.Services
                             else
                             {
                                 // Without a chunk list, only a single-chunk file with no
-                                // attachments goes ahead. In that case reply keeps the code from
-                                // the chunk request.
+                                // attachments goes ahead, sent as its one chunk.
                                 if (!chunkRequestSuccess && (numChunks > 1 || indexLine.ContainsAttachments))
                                 {
                                     Logging.Instance.LogMessage("UploadResponseFiles: Server either failed to respond or does not support multipart files: this file is too large.");
@@ -798,16 +801,15 @@ namespace SymeMex.Operations.Services
                                     {
 
                                         // An empty list means the server already has every chunk.
-                                        // Sending chunk 0 finalises the upload, and its own reply
-                                        // is not checked.
+                                        // Sending chunk 0 finalises the upload, and its reply is
+                                        // the file's.
                                         if (chunksToSend != null && chunksToSend.Length == 0)
                                         {
                                             // Assumption is that this file has been uploaded in chunks.
                                             // Server probably requesting that we request to finalise upload
                                             try
                                             {
-                                                DoSendFilePart(client, indexLine, user, strZipFileFullPath, 0, numChunks);
-                                                reply = REPLY_CODES.SUCCESS;
+                                                reply = DoSendFilePart(client, indexLine, user, strZipFileFullPath, 0, numChunks);
                                             }
                                             catch (Exception E)
                                             {
@@ -839,6 +841,11 @@ namespace SymeMex.Operations.Services
                                                 }
                                             }
                                         }
+                                    }
+                                    else
+                                    {
+                                        // The single chunk is sent whole.
+                                        reply = DoSendFilePart(client, indexLine, user, strZipFileFullPath, 1, numChunks);
                                     }
                                 }
                             }
