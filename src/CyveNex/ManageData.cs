@@ -31,13 +31,13 @@ namespace CyveNex
             if (Items.Count > index && index >= 0)
                 return Items[index];
             else
-                return Cast<T>(null);
+                return Cast(null);
         }
         /// <summary>
         /// Boxed null cast to T yields null for reference types but throws for value types, so Get
         /// only suits reference T out of range.
         /// </summary>
-        protected static T Cast<T2>(object o)
+        protected static T Cast(object o)
         {
             return (T)o;
         }

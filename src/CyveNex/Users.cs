@@ -196,7 +196,7 @@ namespace CyveNex
                 if (Items[i].Username.ToLower() == username.ToLower())
                 {
                     url = Items[i].Url;
-                    fromSubsServer = Items[i].FromSubsServer.HasValue ? Items[i].FromSubsServer.GetValueOrDefault() : false;
+                    fromSubsServer = Items[i].FromSubsServer.GetValueOrDefault();
                 }
             }
         }
@@ -233,10 +233,10 @@ namespace CyveNex
         /// <summary>
         /// Unlike the other lookups, this comparison is case-sensitive.
         /// </summary>
-        protected int ContainsKey(string strTest)
+        protected int IndexOfUser(string username)
         {
             for (var i = 0; i < this.Items.Count; i++)
-                if (this.Items[i].Username == strTest)
+                if (this.Items[i].Username == username)
                     return i;
 
             return -1;

@@ -261,7 +261,7 @@ namespace SyncServer
             {
                 case "IntUserLogin": return UserLogin(Read<IntUserLoginRequest>(body), requestUrl);
                 case "IntGetEncryptionKey": return GetEncryptionKey(Read<IntGetEncryptionKeyRequest>(body));
-                case "GetCapabilities": return new GetCapabilitiesResponse(new[] { ServerCapability.EmailAlerts }, 0);
+                case "GetCapabilities": return new GetCapabilitiesResponse(new[] { ServerCapability.EmailAlerts }, (int)REPLY_CODES.SUCCESS);
                 case "IntGetSurveysAvailable": return GetSurveysAvailable(Read<IntGetSurveysAvailableRequest>(body));
                 case "IntGetSurvey": return GetSurvey(Read<IntGetSurveyRequest>(body));
                 case "IntGetSurveySection": return GetSurveySection(Read<IntGetSurveySectionRequest>(body));
@@ -374,7 +374,7 @@ namespace SyncServer
             {
                 rsa.PersistKeyInCsp = false;
                 rsa.FromXmlString(File.ReadAllText(keyFile));
-                return new IntGetEncryptionKeyResponse(0, File.ReadAllText(serialFile), rsa.ToXmlString(false));
+                return new IntGetEncryptionKeyResponse((int)REPLY_CODES.SUCCESS, File.ReadAllText(serialFile), rsa.ToXmlString(false));
             }
         }
 
@@ -425,7 +425,7 @@ namespace SyncServer
                     ServerPath = "surveys/" + r.Username + "/" + Path.GetFileName(d)
                 };
             }).ToArray();
-            return new IntGetSurveysAvailableResponse(0, surveys);
+            return new IntGetSurveysAvailableResponse((int)REPLY_CODES.SUCCESS, surveys);
         }
 
         /// <summary>The zip's bytes, or null with the reply code when the call is refused.</summary>
@@ -470,7 +470,7 @@ namespace SyncServer
             }
             byte[] section = new byte[r.Length];
             Array.Copy(zip, r.Start, section, 0, r.Length);
-            return new IntGetSurveySectionResponse(0, section);
+            return new IntGetSurveySectionResponse((int)REPLY_CODES.SUCCESS, section);
         }
 
         #endregion
@@ -517,7 +517,7 @@ namespace SyncServer
         object GetMissingResultSections(IntGetMissingResultSectionsRequest r)
         {
             int[] missing = ResultZip(r.ResponseId) != null ? new int[0] : Announce(UploadDir(r.ResponseId), r.filesize, r.SectionsCount);
-            return new IntGetMissingResultSectionsResponse(true, missing, 0);
+            return new IntGetMissingResultSectionsResponse(true, missing, (int)REPLY_CODES.SUCCESS);
         }
 
         /// <summary>Joins the parts when all are there; false when some are missing or the size is wrong.</summary>

@@ -30,9 +30,9 @@ namespace CyveNex.WebServices
             return result;
         }
 
-        public static Binding CreateBinding(bool bSll, String remoteAddress)
+        public static Binding CreateBinding(bool bSSL, String remoteAddress)
         {
-            if (bSll)
+            if (bSSL)
             {
                 return CreateBindingHttps(remoteAddress);
             }
