@@ -86,7 +86,7 @@ namespace SymeMex.Operations.Services
                 if (client == null)
                 {
                     Logging.Instance.LogMessage("DownloadEncryptionKey: Client null. No Connection.");
-                    SendReply(4165, 0);
+                    SendReply(SyncMessageConstants.WM_USER_DOWNLOAD_KEY_NO_CONNECTION, 0);
 
                     DispatchAdapter.Invoke(
                         () =>
@@ -119,7 +119,7 @@ namespace SymeMex.Operations.Services
                                                          publicKey);
                         UsersData.Instance.SaveData(null);
                         Logging.Instance.LogMessage("DownloadEncryptionKey: Success");
-                        SendReply(4163, 0);
+                        SendReply(SyncMessageConstants.WM_USER_DOWNLOAD_KEY_SUCCESS, 0);
                     }
                     else
                     {
@@ -143,7 +143,7 @@ namespace SymeMex.Operations.Services
             catch (Exception ex)
             {
                 Logging.Instance.LogMessage("DownloadEncryptionKey: General Exception:" + ex);
-                SendReply(4164, 0);
+                SendReply(SyncMessageConstants.WM_USER_DOWNLOAD_KEY_FAILED, 0);
 
                 DispatchAdapter.Invoke(
                     () =>
@@ -171,7 +171,7 @@ namespace SymeMex.Operations.Services
             {
                 Logging.Instance.LogMessage("GetEncryptionKey: client null");
 
-                SendReply(4165, 0);
+                SendReply(SyncMessageConstants.WM_USER_DOWNLOAD_KEY_NO_CONNECTION, 0);
                 DispatchAdapter.Invoke(
                     () =>
                         {
@@ -199,7 +199,7 @@ namespace SymeMex.Operations.Services
                 if (ex is System.ServiceModel.EndpointNotFoundException ||
                     ex is System.Net.WebException)
                 {
-                    SendReply(4165, 0);
+                    SendReply(SyncMessageConstants.WM_USER_DOWNLOAD_KEY_NO_CONNECTION, 0);
                     
                     DispatchAdapter.Invoke(
                         () =>

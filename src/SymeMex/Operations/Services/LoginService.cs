@@ -34,7 +34,7 @@ namespace SymeMex.Operations.Services
                 if (string.IsNullOrWhiteSpace(LoginViewModel.Username) ||
                     string.IsNullOrWhiteSpace(LoginViewModel.Password))
                 {
-                    SendReply(4225, null);
+                    SendReply(SyncMessageConstants.WM_USER_LOGIN_FAILED, null);
                     return;
                 }
 
@@ -90,11 +90,11 @@ namespace SymeMex.Operations.Services
 
                 if (errorCode == REPLY_CODES.CONNECTION_FAILURE)
                 {
-                    SendReply(4156, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
                 }
                 else if (errorCode == REPLY_CODES.LOGINFAILED)
                 {
-                    SendReply(4538, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_INVALID_USER, 0);
                 }
             }
             else
@@ -166,15 +166,15 @@ namespace SymeMex.Operations.Services
 
                     Logging.Instance.LogMessage("RemoteLogin:Success");
 
-                    SendReply(4154, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_SUCCESS, 0);
                     bRetVal = true;
                     break;
                 case REPLY_CODES.CONNECTION_FAILURE:
-                    SendReply(4156, (uint)ErrorCode);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, (uint)ErrorCode);
                     bRetVal = false;
                     break;
                 case REPLY_CODES.LOGINFAILED:
-                    SendReply(4155, (uint)ErrorCode);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_FAILED, (uint)ErrorCode);
                     bRetVal = false;
                     break;
                 case REPLY_CODES.USER_MOVED:
@@ -198,7 +198,7 @@ namespace SymeMex.Operations.Services
                         {
                             // try the old url and it works ok, just return the original failure.
                             ErrorCode = REPLY_CODES.USER_MOVED;
-                            SendReply(4155, (uint)ErrorCode);
+                            SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_FAILED, (uint)ErrorCode);
                         }
                     }
 
@@ -207,7 +207,7 @@ namespace SymeMex.Operations.Services
                 // USER_DISABLED and any code not listed above share the same reply.
                 case REPLY_CODES.USER_DISABLED:
                 default:
-                    SendReply(4538, (uint)ErrorCode);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_INVALID_USER, (uint)ErrorCode);
                     bRetVal = false;
                     break;
             }
@@ -243,12 +243,12 @@ namespace SymeMex.Operations.Services
                 }
                 else if (returnRet == REPLY_CODES.CONNECTION_FAILURE)
                 {
-                    SendReply(4156, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
                     doLogin = false;
                 }
                 else
                 {
-                    SendReply(4538, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_INVALID_USER, 0);
                     doLogin = false;
                 }
             }
@@ -266,7 +266,7 @@ namespace SymeMex.Operations.Services
                     if (client == null)
                     {
                         Logging.Instance.LogMessage("RemoteLogin:client is null");
-                        SendReply(4156, 0);
+                        SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
                         returnRet = REPLY_CODES.CONNECTION_FAILURE;
                         doLogin = false;
                     }
@@ -274,7 +274,7 @@ namespace SymeMex.Operations.Services
                 catch (Exception ex)
                 {
                     Logging.Instance.LogMessage("RemoteLogin: Exception creating client for cyvenex service:" + ex);
-                    SendReply(4156, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
                     returnRet = REPLY_CODES.CONNECTION_FAILURE;
                     // A missing client stops the login call.
                     doLogin = false;
@@ -298,7 +298,7 @@ namespace SymeMex.Operations.Services
                     Logging.Instance.LogMessage("RemoteLogin: Exception whilst calling service: " + ex);
                     Logging.Instance.LogMessage("RemoteLogin: Assuming Connection failure.");
                     returnRet = REPLY_CODES.CONNECTION_FAILURE;
-                    SendReply(4156, 0);
+                    SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
                 }
             }
 
@@ -315,7 +315,7 @@ namespace SymeMex.Operations.Services
         {
             // LoginResult is sent at the end on every path, including after an exception. The
             // failure branches below also send their own reply before it.
-            uint LoginResult = 4225;
+            uint LoginResult = SyncMessageConstants.WM_USER_LOGIN_FAILED;
 
             try
             {
@@ -335,11 +335,11 @@ namespace SymeMex.Operations.Services
                         .Current.Resolve<INetwork>().CheckConnection() &&
                         !UsersData.Instance.FileExists())
                     {
-                        LoginResult = 4156;
+                        LoginResult = SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION;
                     }
                     else if (!Settings.Instance.FileExists())
                     {
-                        LoginResult = 4139;
+                        LoginResult = SyncMessageConstants.WM_USER_LOGIN_NO_SETTINGS_FILE;
                     }
                     else
                     {
@@ -356,17 +356,17 @@ namespace SymeMex.Operations.Services
                                 Logging.Instance.LogMessage(
                                     "Login success. Demo");
                                 UsersData.Instance.LoggedInUser = new User { Username = Username };
-                                LoginResult = 4125;
+                                LoginResult = SyncMessageConstants.WM_USER_LOGIN_SUCCESS;
                             }
                             else if (user.FromSubsServer != null && GetUseSubsServer() != user.FromSubsServer)
                             {
                                 Logging.Instance.LogMessage("Login failed.");
-                                SendReply(4225, 0);
+                                SendReply(SyncMessageConstants.WM_USER_LOGIN_FAILED, 0);
                             }
                             else
                             {
                                 Logging.Instance.LogMessage("Login success.");
-                                LoginResult = 4125;
+                                LoginResult = SyncMessageConstants.WM_USER_LOGIN_SUCCESS;
                                 LoginViewModel.LoginOK = true;
                                 UsersData.Instance.LoggedInUser = user;
                             }
@@ -374,7 +374,7 @@ namespace SymeMex.Operations.Services
                         else
                         {
                             Logging.Instance.LogMessage("Login failed.");
-                            SendReply(4225, 0);
+                            SendReply(SyncMessageConstants.WM_USER_LOGIN_FAILED, 0);
                         }
                     }
                 }
@@ -430,15 +430,15 @@ namespace SymeMex.Operations.Services
 
             if (ret == REPLY_CODES.SUCCESS)
             {
-                SendReply(4154, 0); // Successful login
+                SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_SUCCESS, 0); // Successful login
             }
             else if (ret == REPLY_CODES.CONNECTION_FAILURE)
             {
-                SendReply(4156, 0);
+                SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_NO_CONNECTION, 0);
             }
             else
             {
-                SendReply(4155, 0);
+                SendReply(SyncMessageConstants.WM_USER_REMOTE_LOGIN_FAILED, 0);
             }
 
             return ret;

@@ -7,6 +7,7 @@ namespace SymeMex.Operations.Services
     using System.Linq;
     using System.Threading;
 
+    using CyveNex;
     using CyveNex.WebServices;
     using NetCFSvcUtility_75207029;
     using SolvaTix;
@@ -51,7 +52,7 @@ namespace SymeMex.Operations.Services
             catch (Exception ex) when (ex is System.ServiceModel.EndpointNotFoundException || ex is System.Net.WebException)
             {
                 Logging.Instance.LogMessage("DownloadSurveys: Connection Failed: " + ex);
-                SendReply(4134, 0);
+                SendReply(SyncMessageConstants.WM_USER_SURVEY_UPDATE_NO_CONNECTION, 0);
                 DispatchAdapter.Invoke(
                     () =>
                         {
@@ -61,7 +62,7 @@ namespace SymeMex.Operations.Services
             catch (Exception ex)
             {
                 Logging.Instance.LogMessage("Exception whilst downloading surveys: " + ex);
-                SendReply(4142, 0);
+                SendReply(SyncMessageConstants.WM_USER_SURVEY_UPDATE_FAILED, 0);
                 DispatchAdapter.Invoke(
                     () =>
                         {
@@ -90,7 +91,7 @@ namespace SymeMex.Operations.Services
             if (reply != REPLY_CODES.SUCCESS)
             {
                 Logging.Instance.LogMessage("DownloadSurveys: listing failed: " + reply);
-                SendReply(reply == REPLY_CODES.LOGINFAILED ? 4143u : 4142u, 0);
+                SendReply(reply == REPLY_CODES.LOGINFAILED ? (uint)SyncMessageConstants.WM_USER_SURVEY_UPDATE_LOGIN_FAILED : (uint)SyncMessageConstants.WM_USER_SURVEY_UPDATE_FAILED, 0);
                 DispatchAdapter.Invoke(
                     () =>
                         {
@@ -111,7 +112,7 @@ namespace SymeMex.Operations.Services
             Logging.Instance.LogMessage("DownloadSurveys: " + surveys.Length + " surveys listed, " + toDownload.Count + " to download.");
             if (toDownload.Count > 0)
             {
-                SendReply(4132, (uint)toDownload.Count);
+                SendReply(SyncMessageConstants.WM_USER_SURVEY_UPDATE_FOUND, (uint)toDownload.Count);
             }
 
             int failed = 0;
@@ -131,7 +132,7 @@ namespace SymeMex.Operations.Services
 
             if (failed > 0)
             {
-                SendReply(4142, (uint)failed);
+                SendReply(SyncMessageConstants.WM_USER_SURVEY_UPDATE_FAILED, (uint)failed);
                 DispatchAdapter.Invoke(
                     () =>
                         {
@@ -140,7 +141,7 @@ namespace SymeMex.Operations.Services
             }
             else
             {
-                SendReply(4133, (uint)toDownload.Count);
+                SendReply(SyncMessageConstants.WM_USER_SURVEY_UPDATE_COMPLETE, (uint)toDownload.Count);
             }
         }
 
