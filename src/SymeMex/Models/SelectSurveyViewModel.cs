@@ -112,13 +112,13 @@ namespace SymeMex.Models
 
         internal void RaiseSurveyStartEvent()
         {
-            DispatchAdapter.Invoke(new Action(() =>
+            DispatchAdapter.Invoke(() =>
             {
                 if (SurveyStart != null)
                 {
                     SurveyStart(this, new EventArgs());
                 }
-            }));
+            });
         }
 
         public RelayCommand RefreshCommand

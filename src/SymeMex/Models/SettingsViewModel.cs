@@ -17,7 +17,7 @@ namespace SymeMex.Models
         private SubmitMessage _submitMessageType;
         private string _submitMessage;
         private string _submitHeading;
-        private bool _submitMessageReadOnly;
+        private bool _submitMessageEnabled;
 
         private bool _useSurveySettings;
         private bool _useTimeout;
@@ -89,10 +89,10 @@ namespace SymeMex.Models
 
         public bool SubmitMessageEnabled
         {
-            get { return _submitMessageReadOnly; }
+            get { return _submitMessageEnabled; }
             set
             {
-                _submitMessageReadOnly = value;
+                _submitMessageEnabled = value;
                 RaisePropertyChanged("SubmitMessageEnabled");
             }
         }

@@ -106,13 +106,13 @@ namespace SymeMex.Models
         #region RaiseEvent Handlers
         internal void RaiseWorkStartedEvent()
         {
-            DispatchAdapter.Invoke(new Action(() =>
+            DispatchAdapter.Invoke(() =>
             {
                 if (WorkStarted != null)
                 {
                     WorkStarted(this, new EventArgs());
                 }
-            }));
+            });
         }
 
         internal void RaiseSyncErrorEvent()
@@ -152,10 +152,10 @@ namespace SymeMex.Models
             {
                 try
                 {
-                    DispatchAdapter.Invoke(new Action(() =>
+                    DispatchAdapter.Invoke(() =>
                     {
                         SyncError(this, new EventArgs());
-                    }));
+                    });
                 }
                 catch (Exception ex)
                 {
@@ -166,24 +166,24 @@ namespace SymeMex.Models
 
         internal void RaiseSyncCompletedEvent()
         {
-            DispatchAdapter.Invoke(new Action(() =>
+            DispatchAdapter.Invoke(() =>
             {
                 if (SyncCompleted != null)
                 {
                     SyncCompleted(this, new EventArgs());
                 }
-            }));
+            });
         }
 
         internal void RaiseWorkEndedEvent()
         {
-            DispatchAdapter.Invoke(new Action(() =>
+            DispatchAdapter.Invoke(() =>
             {
                 if (WorkEnded != null)
                 {
                     WorkEnded(this, new EventArgs());
                 }
-            }));
+            });
         }
 
         internal void RaiseStartAutoSyncEvent()
@@ -215,9 +215,9 @@ namespace SymeMex.Models
                         time = Settings.Instance.AutoSyncTime;
                     }
 
-                    if (Settings.Instance.UseSubsServer && time <= 10)
+                    if (Settings.Instance.UseSubsServer && time <= Constants.DEFAULT_AUTOSYNC_MIN_TIME)
                     {
-                        time = 10;
+                        time = Constants.DEFAULT_AUTOSYNC_MIN_TIME;
                     }
 
                     Logging.Instance.LogMessage("Setting sync time to " + time + " minutes");

@@ -29,19 +29,18 @@ namespace SymeMex.Operations.Services
             var path = filepath;
             if (System.IO.Path.GetExtension(path) == ".txt")
             {
-                var jcFilename = System.IO.Path.GetFileName(path);
-                var directoryname = System.IO.Path.GetDirectoryName(path);
-                var surveyDirectoryName = System.IO.Path.GetDirectoryName(directoryname);
+                var resultsFileName = System.IO.Path.GetFileName(path);
+                var resultsFolder = System.IO.Path.GetDirectoryName(path);
+                var userFolder = System.IO.Path.GetDirectoryName(resultsFolder);
                 // The survey file sits in a Surveys folder beside the results folder, named by the
                 // URL-decoded first dot-separated part of the results file name.
-                var surveyPath = System.IO.Path.Combine(surveyDirectoryName, "Surveys", HttpUtility.UrlDecode(jcFilename.Split('.')[0]));
+                var surveyPath = System.IO.Path.Combine(userFolder, "Surveys", HttpUtility.UrlDecode(resultsFileName.Split('.')[0]));
 
                 // Throws when the file name has no dot. A second part that is not a GUID gets a
                 // fresh GUID below instead of failing.
-                var fileName = System.IO.Path.GetFileName(path).Split('.')[1];
+                var guidPart = System.IO.Path.GetFileName(path).Split('.')[1];
                 var guid = Guid.Empty;
-                var parsed = Guid.TryParse(fileName, out guid);
-                if (!parsed)
+                if (!Guid.TryParse(guidPart, out guid))
                 {
                     guid = Guid.NewGuid();
                 }
@@ -49,7 +48,7 @@ namespace SymeMex.Operations.Services
                 var zipFileName = string.Empty;
                 var containsAttachments = false;
                 var containsEmailAlerts = false;
-                success = ResultsUploadService.ZipResultsFiles(path, guid, surveyPath, directoryname, out zipFileName,
+                success = ResultsUploadService.ZipResultsFiles(path, guid, surveyPath, resultsFolder, out zipFileName,
                     out containsAttachments, out containsEmailAlerts);
                 // The archive path replaces the .txt path only when packing succeeded and produced
                 // a name, so the .zip checks below run on the archive.
@@ -73,13 +72,13 @@ namespace SymeMex.Operations.Services
                     if (split.Length >= 2)
                     {
                         Filename = Path.GetFileName(path);
-                        var temp = Guid.Empty;
+                        var parsedGuid = Guid.Empty;
                         // A bad GUID leaves ResponseGuid empty and the entry not valid, whatever the
                         // count.
-                        success = Guid.TryParse(Filename.Split('.')[1], out temp);
+                        success = Guid.TryParse(Filename.Split('.')[1], out parsedGuid);
                         if (success)
                         {
-                            ResponseGuid = temp;
+                            ResponseGuid = parsedGuid;
                         }
                         SurveyId = GetSurveyId(Filename);
                         SurveyStatsName = GetStatsName(Filename);

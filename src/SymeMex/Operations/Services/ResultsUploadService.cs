@@ -50,18 +50,18 @@ namespace SymeMex.Operations.Services
 
             try
             {
-                DispatchAdapter.Invoke(new Action(() => { SyncModel.SyncLabelText = Resources.SyncLabelSendResults; }));
+                DispatchAdapter.Invoke(() => { SyncModel.SyncLabelText = Resources.SyncLabelSendResults; });
                 UploadResults(true);
             }
             catch (OperationCanceledException e)
             {
-                DispatchAdapter.Invoke(new Action(() => { SyncModel.RaiseWorkEndedEvent(); }));
+                DispatchAdapter.Invoke(() => { SyncModel.RaiseWorkEndedEvent(); });
                 Logging.Instance.LogMessage("Results Upload Cancelled Exception: " + e.ToString());
             }
             catch (Exception E)
             {
                 SolvaTix.Logging.Instance.LogMessage("Exception wilst uploading results: " + E.ToString());
-                DispatchAdapter.Invoke(new Action(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelSendResultsError); }));
+                DispatchAdapter.Invoke(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelSendResultsError); });
             }
         }
 
@@ -114,12 +114,12 @@ namespace SymeMex.Operations.Services
                     {
                         SolvaTix.Logging.Instance.LogMessage("Upload Results error - SyncOtherUsers: " + E.ToString());
                     }
-                    SendReply(4136u, 0);
+                    SendReply(SyncMessageConstants.WM_USER_RESULTS_COMPLETE, 0);
                 }
                 else if (reply == REPLY_CODES.CONNECTION_FAILURE)
                 {
-                    SendReply(4137u, 0);
-                    DispatchAdapter.Invoke(new Action(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelNoConnection); }));
+                    SendReply(SyncMessageConstants.WM_USER_RESULTS_NO_CONNECTION, 0);
+                    DispatchAdapter.Invoke(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelNoConnection); });
                 }
                 else
                 {
@@ -134,19 +134,19 @@ namespace SymeMex.Operations.Services
                     if (iCount == 0)
                     {
                         SolvaTix.Logging.Instance.LogMessage("UploadResults: No responses found.");
-                        SendReply(4136u, 0);
+                        SendReply(SyncMessageConstants.WM_USER_RESULTS_COMPLETE, 0);
                     }
                     else
                     {
                         SolvaTix.Logging.Instance.LogMessage("UploadResults:Failed error code:" + reply.ToString());
-                        SendReply(4144u, (uint)iCount);
-                        DispatchAdapter.Invoke(new Action(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelUploadFailed); }));
+                        SendReply(SyncMessageConstants.WM_USER_RESULTS_UPLOAD_FAILED, (uint)iCount);
+                        DispatchAdapter.Invoke(() => { SyncModel.RaiseSyncErrorEvent(Resources.SyncLabelUploadFailed); });
                     }
                 }
             }
             catch (OperationCanceledException e)
             {
-                DispatchAdapter.Invoke(new Action(() => { SyncModel.SyncLabelText = Resources.SyncLabelCancelled; }));
+                DispatchAdapter.Invoke(() => { SyncModel.SyncLabelText = Resources.SyncLabelCancelled; });
                 throw e;
             }
 
@@ -287,13 +287,13 @@ namespace SymeMex.Operations.Services
                 if (bPresentUser && reply == REPLY_CODES.LOGINFAILED)
                 {
                     Logging.Instance.LogMessage("DoUpload: Login Failed.");
-                    SendReply(4145u, (uint)iCount);
+                    SendReply(SyncMessageConstants.WM_USER_RESULTS_UPLOAD_LOGIN_FAILED, (uint)iCount);
                     bContinue = false;
                 }
                 if (bContinue && !bConnectionSuccess)
                 {
                     Logging.Instance.LogMessage("DoUpload:Connection Failed");
-                    SendReply(4137u, (uint)iCount);
+                    SendReply(SyncMessageConstants.WM_USER_RESULTS_NO_CONNECTION, (uint)iCount);
                     bContinue = false;
                 }
             }
@@ -351,14 +351,14 @@ namespace SymeMex.Operations.Services
         /// <summary>
         /// Counts every match, including overlapping ones, by testing each start position. For
         /// example, "&lt;DATA&gt;&lt;DATA&gt;" with "&lt;DATA&gt;" gives 2, and "aaa" with "aa"
-        /// gives 2. When s2 is longer than s, the loop does not run and the result is 0.
+        /// gives 2. When pattern is longer than text, the loop does not run and the result is 0.
         /// </summary>
-        public static int Count(string s, string s2)
+        public static int Count(string text, string pattern)
         {
             int count = 0;
-            for (int i = 0; i <= s.Length - s2.Length; i++)
+            for (int i = 0; i <= text.Length - pattern.Length; i++)
             {
-                if (s.Substring(i, s2.Length) == s2)
+                if (text.Substring(i, pattern.Length) == pattern)
                 {
                     count++;
                 }
@@ -429,7 +429,7 @@ namespace SymeMex.Operations.Services
                 }
 
                 string strZipFileName = String.Empty;
-                strZipFileName = FolderHelper.Name(Path.Combine(new string[] { strOriginalSurveyFolder }));
+                strZipFileName = FolderHelper.Name(Path.Combine(strOriginalSurveyFolder));
                 if (string.IsNullOrWhiteSpace(strZipFileName))
                 {
                     strZipFileName = Path.GetFileName(strOriginalSurveyFolder);
@@ -478,11 +478,11 @@ namespace SymeMex.Operations.Services
             {
                 try
                 {
-                    string finalRecordingVar = string.Empty;
-                    if (SolvaTix.Utils.Locator.Microphone.CombineFiles(strOriginalSurveyFolder, attachment, out finalRecordingVar))
+                    string finalRecording = string.Empty;
+                    if (SolvaTix.Utils.Locator.Microphone.CombineFiles(strOriginalSurveyFolder, attachment, out finalRecording))
                     {
-                        UpdateResultsFile(strSurveyResultsFile, attachment, finalRecordingVar);
-                        attachment = finalRecordingVar;
+                        UpdateResultsFile(strSurveyResultsFile, attachment, finalRecording);
+                        attachment = finalRecording;
                     }
                 }
                 catch (Exception e)
@@ -496,12 +496,12 @@ namespace SymeMex.Operations.Services
         /// Replaces every occurrence of the old file name with the new one across the whole results
         /// text. A results file that does not exist is left alone.
         /// </summary>
-        private static void UpdateResultsFile(string strSurveyResultsFile, string attachment, string finalRecordingVar)
+        private static void UpdateResultsFile(string strSurveyResultsFile, string attachment, string finalRecording)
         {
             if (File.Exists(strSurveyResultsFile))
             {
                 string resultsData = File.ReadAllText(strSurveyResultsFile);
-                resultsData = resultsData.Replace(Path.GetFileName(attachment), Path.GetFileName(finalRecordingVar));
+                resultsData = resultsData.Replace(Path.GetFileName(attachment), Path.GetFileName(finalRecording));
                 File.WriteAllText(strSurveyResultsFile, resultsData);
             }
         }
@@ -569,50 +569,50 @@ namespace SymeMex.Operations.Services
                                 guid = Guid.NewGuid();
                             }
                             string strOutputFile = System.IO.Path.Combine(strResponsesFolder, guid.ToString() + ".txt");
-                            int iDataTagIndex = strResults.IndexOf(SURVEY_TAG); //SURVEY_TAG: legacy  
+                            int iSurveyTagIndex = strResults.IndexOf(SURVEY_TAG); //SURVEY_TAG: legacy  
                             int iEncryptTagIndex = strResults.IndexOf(ENCRYPT_TAG);
 
                             // Files with neither marker are not written out, but they still go
                             // through ZipResultsFiles below.
-                            if ((0 <= iDataTagIndex) || (0 <= iEncryptTagIndex)) // At least one of the tags exists so it is a valid response file.
+                            if ((0 <= iSurveyTagIndex) || (0 <= iEncryptTagIndex)) // At least one of the tags exists so it is a valid response file.
                             {
                                 // Encryption is done only when both markers are present and both
                                 // certificate values are set.
-                                if (!string.IsNullOrWhiteSpace(strSerial) && !string.IsNullOrWhiteSpace(strPublicKey) && (0 <= iDataTagIndex) && (0 <= iEncryptTagIndex))
+                                if (!string.IsNullOrWhiteSpace(strSerial) && !string.IsNullOrWhiteSpace(strPublicKey) && (0 <= iSurveyTagIndex) && (0 <= iEncryptTagIndex))
                                 {
-                                    while (0 <= iDataTagIndex)
+                                    while (0 <= iSurveyTagIndex)
                                     {
-                                        int iInsertionPoint = iDataTagIndex;
+                                        int iInsertionPoint = iSurveyTagIndex;
                                         // When the survey marker directly follows the combined
                                         // encrypt and data markers, the replacement starts 15
                                         // characters earlier, so those markers are overwritten
                                         // rather than repeated.
-                                        if (BOTH_TAGS.Length <= iDataTagIndex && strResults.Substring(iDataTagIndex - BOTH_TAGS.Length, BOTH_TAGS.Length) == BOTH_TAGS)
+                                        if (BOTH_TAGS.Length <= iSurveyTagIndex && strResults.Substring(iSurveyTagIndex - BOTH_TAGS.Length, BOTH_TAGS.Length) == BOTH_TAGS)
                                         {
                                             iInsertionPoint -= BOTH_TAGS.Length;
                                         }
                                         string strPostData = string.Empty;
-                                        iEncryptTagIndex = strResults.IndexOf(ENCRYPT_TAG, iDataTagIndex);
-                                        int nextDataTag = strResults.IndexOf(SURVEY_TAG, iDataTagIndex + 1);  //SURVEY_TAG: legacy  
+                                        iEncryptTagIndex = strResults.IndexOf(ENCRYPT_TAG, iSurveyTagIndex);
+                                        int nextSurveyTag = strResults.IndexOf(SURVEY_TAG, iSurveyTagIndex + 1);  //SURVEY_TAG: legacy  
                                         string strData;
                                         // The block ends at whichever comes first, the next
                                         // encrypt marker or the next survey marker. A value of 0
                                         // is not treated as a match because it lies before the
                                         // current block. With no later marker, the block runs to
                                         // the end of the text.
-                                        if (0 < iEncryptTagIndex || 0 < nextDataTag)
+                                        if (0 < iEncryptTagIndex || 0 < nextSurveyTag)
                                         {
-                                            int endTag = 0 < iEncryptTagIndex ? iEncryptTagIndex : nextDataTag;
-                                            if (0 < nextDataTag && nextDataTag < endTag)
+                                            int endTag = 0 < iEncryptTagIndex ? iEncryptTagIndex : nextSurveyTag;
+                                            if (0 < nextSurveyTag && nextSurveyTag < endTag)
                                             {
-                                                endTag = nextDataTag;
+                                                endTag = nextSurveyTag;
                                             }
                                             strPostData = strResults.Substring(endTag);
-                                            strData = strResults.Substring(iDataTagIndex, endTag - iDataTagIndex);
+                                            strData = strResults.Substring(iSurveyTagIndex, endTag - iSurveyTagIndex);
                                         }
                                         else
                                         {
-                                            strData = strResults.Substring(iDataTagIndex);
+                                            strData = strResults.Substring(iSurveyTagIndex);
                                         }
 
                                         if (string.IsNullOrWhiteSpace(strSerial) || string.IsNullOrWhiteSpace(strPublicKey))
@@ -635,7 +635,7 @@ namespace SymeMex.Operations.Services
                                                 // After a failed encryption the search starts one
                                                 // character further on, so this marker is skipped
                                                 // and the loop does not find the same block forever.
-                                                iDataTagIndex += 1;
+                                                iSurveyTagIndex += 1;
                                             }
                                         }
                                         strResults = strResults.Substring(0, iInsertionPoint) + strData + strPostData;
@@ -643,7 +643,7 @@ namespace SymeMex.Operations.Services
                                         // just written begins with the encrypt marker, not the
                                         // survey marker, so the next match is the following
                                         // response.
-                                        iDataTagIndex = strResults.IndexOf(SURVEY_TAG, iDataTagIndex);
+                                        iSurveyTagIndex = strResults.IndexOf(SURVEY_TAG, iSurveyTagIndex);
                                     }
                                 }
 
@@ -852,7 +852,7 @@ namespace SymeMex.Operations.Services
                             if (reply == REPLY_CODES.SUCCESS)
                             {
                                 Logging.Instance.LogMessage("UploadResponseFiles: Upload success.");
-                                SendReply(4135u, 0);
+                                SendReply(SyncMessageConstants.WM_USER_RESULTS_FOUND, 0);
                                 // Register that we have collected these results
                                 // Store the stats
                                 try
