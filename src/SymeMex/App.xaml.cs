@@ -115,21 +115,21 @@ namespace SymeMex
                 // it.
                 singleInstanceWatcher = new Semaphore(0, 1, Assembly.GetExecutingAssembly().GetName().Name, out createdNew);
 
-                if (createdNew == false)
+                if (!createdNew)
                 {
                     Process thisProcess = Process.GetCurrentProcess();
                     var procName = thisProcess.ProcessName;
 
                     // Cuts the process name at its first dot so the lookup below uses only the
-                    // part before it, e.g. "SymeMex" becomes "Snap".
+                    // part before it, e.g. "SymeMex.vshost" becomes "SymeMex".
                     if (procName.IndexOf('.') >0)
                     {
                         procName = procName.Substring(0, procName.IndexOf('.'));
                     }
 
-                    Process[] allProesses = Process.GetProcessesByName(procName);
+                    Process[] allProcesses = Process.GetProcessesByName(procName);
 
-                    foreach (Process process in allProesses)
+                    foreach (Process process in allProcesses)
                     {
                         // The name lookup also returns this process, which must be skipped; only
                         // the first other match is brought forward.

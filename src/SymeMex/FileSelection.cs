@@ -293,13 +293,13 @@ namespace SymeMex
         /// <summary>
         /// Handle a click on the file upload button
         /// </summary>
-        public static void HandleFileUploadClick(ISurveyUI hTMLDisplay, string selection)
+        public static void HandleFileUploadClick(ISurveyUI surveyUI, string selection)
         {
             // Keeps the display that raised the click.
-            _context = hTMLDisplay;
+            _context = surveyUI;
 
             ParseUploadClass(selection);
-            OpenFileDialog dlg1 = new OpenFileDialog();
+            OpenFileDialog dialog = new OpenFileDialog();
             try
             {
                 var uploadType = Utils.Locator.Survey.MediaData.TypeOfUpload;
@@ -307,22 +307,22 @@ namespace SymeMex
                 switch (uploadType)
                 {
                     case UploadType.Photo:
-                        dlg1.DefaultExt = ".jpg";
-                        dlg1.Filter = "JPG Files (*.jpg)|*.jpg|JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|GIF Files (*.gif)|*.gif";
+                        dialog.DefaultExt = ".jpg";
+                        dialog.Filter = "JPG Files (*.jpg)|*.jpg|JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|GIF Files (*.gif)|*.gif";
                         break;
                     case UploadType.Audio:
                     case UploadType.Voice:
-                        dlg1.DefaultExt = ".m4a"; 
-                        dlg1.Filter = "MPEG-4 Audio (*.m4a)|*.m4a|Advanced Audio Cocdec (*.aac)|*.aac|MP3 (*.mp3)|*.mp3|Matroska (*.mka)|*.mka|Ogg Vorbis Audio (*.ogg)|*.ogg|Windows Media (*.wma)|*.wma";
+                        dialog.DefaultExt = ".m4a"; 
+                        dialog.Filter = "MPEG-4 Audio (*.m4a)|*.m4a|Advanced Audio Cocdec (*.aac)|*.aac|MP3 (*.mp3)|*.mp3|Matroska (*.mka)|*.mka|Ogg Vorbis Audio (*.ogg)|*.ogg|Windows Media (*.wma)|*.wma";
                         break;
                 }
 
-                Nullable<bool> result = dlg1.ShowDialog();
+                Nullable<bool> result = dialog.ShowDialog();
 
                 // A null result, like true, is treated as accepted.
                 if (result != false)
                 {
-                    string filepath = dlg1.FileName;
+                    string filepath = dialog.FileName;
                     if (!string.IsNullOrEmpty(filepath))
                     {
                         // The copy keeps the source file name in the attachments folder, so two

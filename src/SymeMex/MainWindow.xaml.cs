@@ -14,7 +14,7 @@ namespace SymeMex
     public partial class MainWindow : Window, SolvaTix.IScreenNavigation
     {
         // Instance
-        private MainWindow activity = null;
+        private MainWindow mainWindow = null;
         WindowState laststate;
 
         public static string Survey = "";
@@ -30,7 +30,7 @@ namespace SymeMex
         public static string strSeedingFile = "";
 
 
-        private int TickCount = 0;          // Time in milliseconds when we last minimised
+        private int minimisedTickCount = 0;          // Time in milliseconds when we last minimised
         private WindowState lastWindowState;
 
         /// <summary>
@@ -51,10 +51,10 @@ namespace SymeMex
                 // The handle does not exist yet, so the maximise-size hook is attached once
                 // SourceInitialized fires.
                 SourceInitialized += new EventHandler(MinMaxHandler.win_SourceInitialized);
-                buttonKiosk.SetImage1("KioskMode.png");
-                buttonScreenClose.SetImage1("ScreenClose.png");
-                buttonScreenMin.SetImage1("ScreenMin.png");
-                buttonScreenNormal.SetImage1("ScreenMax.png");
+                buttonKiosk.SetImage("KioskMode.png");
+                buttonScreenClose.SetImage("ScreenClose.png");
+                buttonScreenMin.SetImage("ScreenMin.png");
+                buttonScreenNormal.SetImage("ScreenMax.png");
 
                 this.backButton.AddHandler(UIElement.MouseDownEvent, new MouseButtonEventHandler(buttonBack_Click), true);
                 this.buttonKiosk.AddHandler(UIElement.MouseUpEvent, new MouseButtonEventHandler(buttonKiosk_Click), true);
@@ -99,9 +99,9 @@ namespace SymeMex
             MouseHook.RemoveHook();
         }
 
-        public void Init(object obj)
+        public void Init(object window)
         {
-            activity = (MainWindow)obj;
+            mainWindow = (MainWindow)window;
             SymeMex.SurveyManager.Instance.Initialise();
 
             // Called on the UI thread, so Invoke runs Run synchronously and the first screen is
@@ -184,13 +184,13 @@ namespace SymeMex
                     {
                         // Switch letters match in any case. Values are taken from args[i], so they
                         // keep their original case.
-                        string strUpper = args[i].ToLower();
-                        if ((strUpper.Length >= 2) && ((strUpper[0] == '-') || (strUpper[0] == '/'))) //switches
+                        string strLower = args[i].ToLower();
+                        if ((strLower.Length >= 2) && ((strLower[0] == '-') || (strLower[0] == '/'))) //switches
                         {
                             // A group without a value letter leaves the next plain argument as the
                             // survey name.
                             cLastchar = ' ';
-                            string strSwitches = strUpper.Substring(1);
+                            string strSwitches = strLower.Substring(1);
                             for (int j = 0; j < strSwitches.Length; j++)
                             {
                                 char cChar = strSwitches[j];
@@ -270,12 +270,12 @@ namespace SymeMex
                                     }
                                 case 'o':
                                     {
-                                        int k;
+                                        int iTimeout;
                                         // A non-numeric timeout is ignored, so nTimeout keeps its
                                         // previous value, -1 by default.
-                                        if (Int32.TryParse(args[i], out k))
+                                        if (Int32.TryParse(args[i], out iTimeout))
                                         {
-                                            nTimeout = k;
+                                            nTimeout = iTimeout;
                                         }
                                         break;
                                     }
@@ -356,7 +356,7 @@ namespace SymeMex
             if (SolvaTix.Utils.Locator.Login.LoginOK)
             {
                 // This control is only used to open the survey and is not added to mainGrid here.
-                SelectSurveyControl ctlSelectSurvey = new SelectSurveyControl(activity);
+                SelectSurveyControl ctlSelectSurvey = new SelectSurveyControl(mainWindow);
                 ctlSelectSurvey.OpenSurvey(Survey, "", false);
             }
             else
@@ -366,9 +366,9 @@ namespace SymeMex
         }
 
 
-        public void UseBack(bool b)
+        public void UseBack(bool bShow)
         {
-            if (b == true)
+            if (bShow)
             {
                 backButton.Visibility = Visibility.Visible;
             }
@@ -389,7 +389,7 @@ namespace SymeMex
         /// </summary>
         public void ScreenToMaximised(bool storeState = false)
         {
-            buttonScreenNormal.SetImage1("ScreenNormal.png");
+            buttonScreenNormal.SetImage("ScreenNormal.png");
             this.WindowState = WindowState.Maximized;
             if (storeState)
             {
@@ -399,7 +399,7 @@ namespace SymeMex
 
         public void ScreenToNormal(bool storeState = false)
         {
-            buttonScreenNormal.SetImage1("ScreenMax.png");
+            buttonScreenNormal.SetImage("ScreenMax.png");
             this.WindowState = WindowState.Normal;
             if (storeState)
             {
@@ -427,12 +427,12 @@ namespace SymeMex
             if (WindowState == WindowState.Normal)
             {
                 this.WindowState = WindowState.Maximized;
-                buttonScreenNormal.SetImage1("ScreenNormal.png");
+                buttonScreenNormal.SetImage("ScreenNormal.png");
             }
             else
             {
                 this.WindowState = WindowState.Normal;
-                buttonScreenNormal.SetImage1("ScreenMax.png");
+                buttonScreenNormal.SetImage("ScreenMax.png");
             }
             StoreScreenState();
         }
@@ -465,11 +465,11 @@ namespace SymeMex
             WindowState = laststate;
             if (WindowState == WindowState.Normal)
             {
-                buttonScreenNormal.SetImage1("ScreenMax.png");
+                buttonScreenNormal.SetImage("ScreenMax.png");
             }
             else
             {
-                buttonScreenNormal.SetImage1("ScreenNormal.png");
+                buttonScreenNormal.SetImage("ScreenNormal.png");
             }
             backButton.Visibility = Visibility.Visible;
             buttonKiosk.Visibility = Visibility.Visible;
@@ -596,7 +596,7 @@ namespace SymeMex
                 SolvaTix.Logging.Instance.LogMessage("SymeMex Anywhere being minimised");
 
                 // Record the time that we entered the minimised state
-                TickCount = Environment.TickCount;
+                minimisedTickCount = Environment.TickCount;
 
                 // The survey timer stops while minimised and restarts on restore, unless the login
                 // screen is shown instead.
@@ -609,7 +609,7 @@ namespace SymeMex
                 SolvaTix.Logging.Instance.LogMessage("****************LOG-IN****************************" + "\n" +
                       "   logged in:" + CyveNex.UsersData.Instance.IsLoggedIn().ToString() +
                       "   demo version:" + Settings.Instance.DemoMode.ToString() +
-                      "   Elapsed:" + ((System.Environment.TickCount - TickCount) / 1000).ToString() + " of " + 60.ToString() +
+                      "   Elapsed:" + ((System.Environment.TickCount - minimisedTickCount) / 1000).ToString() + " of " + SolvaTix.Constants._TIME_LOGIN.ToString() +
                       "   Disable App Timeout value: " + (!Settings.Instance.EnableAppTimeout).ToString() +
                       "   Showing Login TimeOut page: " + ShowingLoginPage.ToString()
                       );
@@ -618,7 +618,7 @@ namespace SymeMex
                 if ((CyveNex.UsersData.Instance.IsLoggedIn()) &&
                      (!Settings.Instance.DemoMode) &&
                      (!Settings.Instance.RememberMe) &&
-                     ((System.Environment.TickCount - TickCount) / 1000 >= 60) &&
+                     ((System.Environment.TickCount - minimisedTickCount) / 1000 >= SolvaTix.Constants._TIME_LOGIN) &&
                      (Settings.Instance.EnableAppTimeout) &&
                      (!ShowingLoginPage))
                 {
@@ -749,7 +749,6 @@ namespace SymeMex
         /// </summary>
         public void InsertPageBeforeCurrent(string strname)
         {
-            string strtemp = strname;
             SolvaTix.Logging.Instance.LogMessage("---------------------------");
             SolvaTix.Logging.Instance.LogMessage(strname);
             SolvaTix.Logging.Instance.LogMessage("---------------------------");
@@ -771,7 +770,7 @@ namespace SymeMex
                     else
                     {
                         objScreen.Data = null;
-                        SolvaTix.Logging.Instance.LogMessage("CLASS:" + strtemp);
+                        SolvaTix.Logging.Instance.LogMessage("CLASS:" + strname);
                         // The 32-pixel top margin matches the heading height, so screens sit below
                         // the header.
                         objScreen.Margin = new Thickness(0, 32, 0, 0);
@@ -831,7 +830,6 @@ namespace SymeMex
         {
             try
             {
-                string strtemp = strname;
                 SolvaTix.Logging.Instance.LogMessage("---------------------------");
                 SolvaTix.Logging.Instance.LogMessage(strname);
                 SolvaTix.Logging.Instance.LogMessage("---------------------------");
@@ -868,7 +866,7 @@ namespace SymeMex
                 else
                 {
                     objScreen.Data = data;
-                    SolvaTix.Logging.Instance.LogMessage("CLASS:" + strtemp);
+                    SolvaTix.Logging.Instance.LogMessage("CLASS:" + strname);
                     HideKeyboard();
                     objScreen.Margin = new Thickness(0, 32, 0, 0);
 

@@ -38,27 +38,27 @@ namespace SymeMex
                     // adjusted.
                     handled = false; break;
             }
-            return (IntPtr)0;
+            return IntPtr.Zero;
         }
 
         public static void WmGetMinMaxInfo(System.IntPtr hwnd, System.IntPtr lParam)
         {
             MINMAXINFO mmi = (MINMAXINFO)System.Runtime.InteropServices.Marshal.PtrToStructure(lParam, typeof(MINMAXINFO));
             Screen scrScreen = Screen.FromHandle(hwnd);
-            System.Drawing.Rectangle s = scrScreen.Bounds;
+            System.Drawing.Rectangle bounds = scrScreen.Bounds;
 
             // Outside kiosk mode, maximising fills only the monitor's working area; in kiosk mode
             // the default maximise values stay. For example, a 40-pixel top taskbar gives
             // ptMaxPosition.y 40 and a height 40 below the bounds.
             if (!KioskMode)
             {
-                System.Drawing.Rectangle r = scrScreen.WorkingArea; //get current monitor size
+                System.Drawing.Rectangle workArea = scrScreen.WorkingArea; //get current monitor size
 
-                mmi.ptMaxPosition.x = Math.Abs(r.Left - s.Left); //set position to where the work area is
-                mmi.ptMaxPosition.y = Math.Abs(r.Top - s.Top);
+                mmi.ptMaxPosition.x = Math.Abs(workArea.Left - bounds.Left); //set position to where the work area is
+                mmi.ptMaxPosition.y = Math.Abs(workArea.Top - bounds.Top);
 
-                mmi.ptMaxSize.x = Math.Abs(r.Right - r.Left); //set size to working area
-                mmi.ptMaxSize.y = Math.Abs(r.Bottom - r.Top);
+                mmi.ptMaxSize.x = Math.Abs(workArea.Right - workArea.Left); //set size to working area
+                mmi.ptMaxSize.y = Math.Abs(workArea.Bottom - workArea.Top);
             }
 
             Marshal.StructureToPtr(mmi, lParam, true);

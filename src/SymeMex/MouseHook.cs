@@ -64,7 +64,7 @@ namespace SymeMex
 			MouseHookProcedure = new HookProc(MouseHookProc);
 			// A null module with the current thread id hooks this thread only, so call this on the
 			// UI thread whose clicks are tracked.
-			hHook = SetWindowsHookEx(WH_MOUSE,	MouseHookProcedure, (IntPtr)0, GetCurrentThreadId());
+			hHook = SetWindowsHookEx(WH_MOUSE,	MouseHookProcedure, IntPtr.Zero, GetCurrentThreadId());
 					
 			//If SetWindowsHookEx fails.
 			if (hHook == 0)

@@ -18,9 +18,8 @@ namespace SymeMex
         {
             get
             {
-                DateTime d = this.Date;
                 // "g" gives the short date and time in the current culture.
-                return d.ToString("g");
+                return this.Date.ToString("g");
             }
         }
     }

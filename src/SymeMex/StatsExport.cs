@@ -152,12 +152,12 @@ namespace SymeMex
                     bool color = true;
                     foreach (Statistic s in Utils.Locator.Stats.StatsViewList)
                     {
-                        string type;
+                        string fontTag;
                         // Upload rows show their type in blue, all others in black.
                         if (s.Type == StatType.Uploaded)
-                        { type = "<font color=\"#3d46b6\">"; }
+                        { fontTag = "<font color=\"#3d46b6\">"; }
                         else
-                        { type = "<font color=\"#000000\">"; }
+                        { fontTag = "<font color=\"#000000\">"; }
 
                         string row = "<tr bgcolor=\"#";
                         if (color)
@@ -175,7 +175,7 @@ namespace SymeMex
                         row += "</td><td align=\"center\">";
                         row += s.SurveyName;
                         row += "</td><td align=\"center\">";
-                        row += type;
+                        row += fontTag;
                         row += s.Type.ToString();
                         row += "</font></td><td align=\"center\">";
                         row += s.Count.ToString();

@@ -135,14 +135,14 @@ namespace SymeMex
             return success;
         }
 
-        public static void Write(List<Statistic> statsfile)
+        public static void Write(List<Statistic> stats)
         {
             // FileMode.Create truncates the file, so the list passed in replaces everything
             // stored.
             using (FileStream writerFileStream = File.Open(StatsFile._path, FileMode.Create))
             {
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<Statistic>));
-                serializer.Serialize(writerFileStream, statsfile);
+                serializer.Serialize(writerFileStream, stats);
                 writerFileStream.Flush();
                 writerFileStream.Close();
             }

@@ -89,7 +89,7 @@ namespace SymeMex
 
 						// Drops one leading non-digit, e.g. "v4.2" becomes "4.2", so the "4." test
 						// in UpgradeSettings can match. An empty file stays empty.
-						if (strCurrentVersion.Length > 0 && !char.IsDigit(strCurrentVersion.ToCharArray()[0]))
+						if (strCurrentVersion.Length > 0 && !char.IsDigit(strCurrentVersion[0]))
 						{
 							strCurrentVersion = strCurrentVersion.Remove(0, 1);
 						}
@@ -386,7 +386,7 @@ namespace SymeMex
 		{
 			if (!File.Exists(fileto) || !bOnlyIfNotExist)
 			{
-				byte[] buffer = new byte[65535];
+				byte[] buffer = new byte[Constants.BUFFER_SIZE];
 				using (Stream input = AssetManager.Open(strfile))
 				{
 					if (File.Exists(fileto))
@@ -398,7 +398,7 @@ namespace SymeMex
 						int iRead;
 						do
 						{
-							iRead = input.Read(buffer, 0, 65535);
+							iRead = input.Read(buffer, 0, Constants.BUFFER_SIZE);
 							writer.Write(buffer, 0, iRead);
 						} while (iRead > 0);
 					}
@@ -487,19 +487,19 @@ namespace SymeMex
 			{
 				// Only Upgrade once
 				// So test if settings.txt is there and settings backup is not
-				var settings = Path.Combine(AppData.DataFolder, __OLD_SETTINGS_FILE);
-				var backupSettings = Path.Combine(AppData.DataFolder, "SettingsBackup.txt");
-				if(File.Exists(settings) && !File.Exists(backupSettings))
+				var settingsFile = Path.Combine(AppData.DataFolder, __OLD_SETTINGS_FILE);
+				var backupSettingsFile = Path.Combine(AppData.DataFolder, "SettingsBackup.txt");
+				if(File.Exists(settingsFile) && !File.Exists(backupSettingsFile))
 				{
 					// Import old settings into Settings
-					var dict = ReadOldSettingsFile(settings); // Read Data
+					var dict = ReadOldSettingsFile(settingsFile); // Read Data
 					ImportSettings(dict); // Import to new Settings
 
 					// Save old settings file as a backup
-					File.Copy(settings, backupSettings);
+					File.Copy(settingsFile, backupSettingsFile);
 
 					// Delete old settings file
-					File.Delete(settings);
+					File.Delete(settingsFile);
 				}
 
 			}
@@ -526,24 +526,24 @@ namespace SymeMex
 
 				foreach (string item in items)
 				{
-					string[] keyValuePairs = item.Split(new char[] { ':' });
-					if (keyValuePairs.Length >= 2)
+					string[] parts = item.Split(new char[] { ':' });
+					if (parts.Length >= 2)
 					{
 						// Join incase it has been split
 						StringBuilder sb = new StringBuilder();
-						sb.Append(keyValuePairs[1]);
-						for (int i = 2; i < keyValuePairs.Length; i++)
+						sb.Append(parts[1]);
+						for (int i = 2; i < parts.Length; i++)
 						{
 							//Put colon back incase it has been split
 							sb.Append(":");
-							sb.Append(keyValuePairs[i]);
+							sb.Append(parts[i]);
 						}
 
-						if (dict.ContainsKey(keyValuePairs[0]))
+						if (dict.ContainsKey(parts[0]))
 						{
-							dict.Remove(keyValuePairs[0]);
+							dict.Remove(parts[0]);
 						}
-						string KEY = keyValuePairs[0];
+						string KEY = parts[0];
 						KEY = KEY.Replace("\r", string.Empty);
 						KEY = KEY.Replace("\n", string.Empty);
 
@@ -572,8 +572,7 @@ namespace SymeMex
 			{
 				foreach (KeyValuePair<string, string> keyValuePair in Items)
 				{
-					string sKey = keyValuePair.Key;
-					switch (sKey)
+					switch (keyValuePair.Key)
 					{
 						case "URL":
 						{
@@ -592,12 +591,12 @@ namespace SymeMex
 						}
 						case "AUTOSUBMITLAST":
 						{
-							Settings.Instance.AutoSubmitLast = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.AutoSubmitLast = keyValuePair.Value == "YES";
 							break;
 						}
 						case "SUBMITPARTIAL":
 						{
-							Settings.Instance.SubmitPartial = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.SubmitPartial = keyValuePair.Value == "YES";
 							break;
 						}
 						case "AUTOSUBMITTIME":
@@ -614,9 +613,9 @@ namespace SymeMex
 							// Unparsable input gives 600, which becomes 10.
 							int t = int.TryParse(keyValuePair.Value, out iTime) ? iTime : 600;
 							t = t / 60;
-							if (t < 10)
+							if (t < Constants.DEFAULT_AUTOSYNC_MIN_TIME)
 							{
-								t = 10;
+								t = Constants.DEFAULT_AUTOSYNC_MIN_TIME;
 							}
 							Settings.Instance.AutoSyncTime = t;
 							break;
@@ -629,8 +628,8 @@ namespace SymeMex
 						}
 						case "SYNCNORESPONSES":
 						{
-							int iTime;
-							Settings.Instance.SyncNoResponses = int.TryParse(keyValuePair.Value, out iTime) ? iTime : 10;
+							int iCount;
+							Settings.Instance.SyncNoResponses = int.TryParse(keyValuePair.Value, out iCount) ? iCount : 10;
 							if (Settings.Instance.SyncNoResponses < 10)
 							{
 								Settings.Instance.SyncNoResponses = 10;
@@ -639,9 +638,9 @@ namespace SymeMex
 						}
 						case "SYNCBATTERY":
 						{
-							int iTime;
+							int iPercent;
 							// Floored at 50, so imports never keep the class default of 10.
-							Settings.Instance.BatteryPercent = int.TryParse(keyValuePair.Value, out iTime) ? iTime : 50;
+							Settings.Instance.BatteryPercent = int.TryParse(keyValuePair.Value, out iPercent) ? iPercent : 50;
 							if (Settings.Instance.BatteryPercent < 50)
 							{
 								Settings.Instance.BatteryPercent = 50;
@@ -650,12 +649,12 @@ namespace SymeMex
 						}
 						case "AUTOSENDRESPONSES":
 						{
-							Settings.Instance.AutoSendResponses = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.AutoSendResponses = keyValuePair.Value == "YES";
 							break;
 						}
 						case "USESURVEYSETTINGS":
 						{
-							Settings.Instance.UseSurveySettings = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.UseSurveySettings = keyValuePair.Value == "YES";
 							break;
 						}
 						case "TIMEOUTONIDLE":
@@ -693,17 +692,17 @@ namespace SymeMex
 						}
 						case "DEMOMODE":
 						{
-							Settings.Instance.DemoMode = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.DemoMode = keyValuePair.Value == "YES";
 							break;
 						}
 						case "KIOSKMODE":
 						{
-							Settings.Instance.KioskMode = keyValuePair.Value == "YES" ? true : false;
+							Settings.Instance.KioskMode = keyValuePair.Value == "YES";
 							break;
 						}
 						case "USESUBSSERVER":
 						{
-							Settings.Instance.UseSubsServer = keyValuePair.Value == "True" ? true : false;
+							Settings.Instance.UseSubsServer = keyValuePair.Value == "True";
 							break;
 						}
 						case "STATISTICSDAYS":
@@ -718,7 +717,7 @@ namespace SymeMex
 						{
 							// Inverted: only "NO" enables the timeout, and any other value
 							// disables it.
-							Settings.Instance.EnableAppTimeout = keyValuePair.Value == "NO" ? true : false;
+							Settings.Instance.EnableAppTimeout = keyValuePair.Value == "NO";
 							break;
 						}
 						default:

@@ -9,7 +9,7 @@ namespace SymeMex.UI
     /// </summary>
     public class ButtonControl : Button
     {
-        public void SetImage1(string strImage)
+        public void SetImage(string strImage)
         {
             Content = new Image { Source = new BitmapImage(new Uri("pack://application:,,,/Resources/" + strImage)) };
         }

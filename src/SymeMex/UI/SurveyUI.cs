@@ -774,14 +774,14 @@ namespace SymeMex.UI
             MessageBox.ShowErrorMessage(strMessage);
         }
 
-        public async Task HandleFileUploadClickAsync(ISurveyUI hTMLDisplay, string selection)
+        public async Task HandleFileUploadClickAsync(ISurveyUI surveyUI, string selection)
         {
             try
             {
                 // The timer is stopped while the picker runs. Any exception is only written to the
                 // console, so a failed pick still restarts the timer afterwards.
                 StopTimer();
-                FileSelection.HandleFileUploadClick(hTMLDisplay, selection);
+                FileSelection.HandleFileUploadClick(surveyUI, selection);
             }
             catch (Exception ex)
             {
