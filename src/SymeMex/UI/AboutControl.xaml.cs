@@ -35,10 +35,10 @@ namespace SymeMex.UI
         /// </summary>
         public void webview_Navigating( object sender, NavigatingCancelEventArgs e )
         {
-            if( e.Uri != null && !e.Uri.AbsoluteUri.ToString().Equals( "about:blank",
+            if( e.Uri != null && !e.Uri.AbsoluteUri.Equals( "about:blank",
                 StringComparison.InvariantCultureIgnoreCase ) )
             {
-                Process.Start( e.Uri.AbsoluteUri.ToString() );
+                Process.Start( e.Uri.AbsoluteUri );
                 e.Cancel = true;
             }
         }

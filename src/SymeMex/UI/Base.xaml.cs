@@ -148,9 +148,9 @@ namespace SymeMex.UI
         }
 
         
-        protected void SetUseBack(Boolean b)
+        protected void SetUseBack(Boolean useBack)
         {
-            this.UseBack = b;
+            this.UseBack = useBack;
         }
         public Boolean UseBack
         {
@@ -178,9 +178,9 @@ namespace SymeMex.UI
             PopScreen();
         }
 
-        protected void ShowKioskModeButton(Boolean b)
+        protected void ShowKioskModeButton(Boolean bShow)
         {
-            mainwindow.ShowKioskModeButton(b);
+            mainwindow.ShowKioskModeButton(bShow);
         }
 
         protected bool bKioskModeClicked = false;
@@ -200,17 +200,14 @@ namespace SymeMex.UI
             mainwindow.PushScreen(strName, null);
         }
 
-        protected void PushScreen(string strName, object[] obj)
+        protected void PushScreen(string strName, object[] data)
         {
-            mainwindow.PushScreen(strName, obj);
+            mainwindow.PushScreen(strName, data);
         }
 
-        /// <summary>
-        /// Casting null picks the object[] overload of PopScreen.
-        /// </summary>
         protected void PopScreen()
         {
-            mainwindow.PopScreen((object[])null);
+            mainwindow.PopScreen(null);
         }
 
         /// <summary>

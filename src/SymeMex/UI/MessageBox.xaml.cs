@@ -141,17 +141,17 @@ namespace SymeMex.UI
         /// </summary>
         private void ReloadMessage()
         {
-            string str = this.strtimeoutmessage;
-            if (string.IsNullOrEmpty(str))
-                str = SymeMex.Localisation.Resources.SettingsDefaultTimeoutMessage;
+            string message = this.strtimeoutmessage;
+            if (string.IsNullOrEmpty(message))
+                message = SymeMex.Localisation.Resources.SettingsDefaultTimeoutMessage;
 
             // Formats the count as a plain integer, e.g. 7 gives "7".
             string secs = string.Format("{0:0}", this.iTimeLeft);
-            str = str.Replace("{x}", secs);
+            message = message.Replace("{x}", secs);
 
             this.iTimeLeft--;
-            this.Message = str;
-            Console.WriteLine("ReloadMessage:" + str);
+            this.Message = message;
+            Console.WriteLine("ReloadMessage:" + message);
     }
 
     public static MessageBoxResult ShowMessageWithYesNo(string strMessage, System.Action okfunction, System.Action cancelfunction)
@@ -239,7 +239,7 @@ namespace SymeMex.UI
 
         private string Message
         {
-            get { return textBlockMessage.Text.ToString(); }
+            get { return textBlockMessage.Text; }
             set { textBlockMessage.Text = value; }
         }
 

@@ -23,9 +23,9 @@ namespace SymeMex.UI
         /// </summary>
         private SurveyUI mExternalWPF = null;
 		
-        public ObjectForScriptingHelper(SurveyUI w)
+        public ObjectForScriptingHelper(SurveyUI surveyScreen)
         {
-            this.mExternalWPF = w;
+            this.mExternalWPF = surveyScreen;
         }
 		
         /// <summary>

@@ -8,7 +8,7 @@ namespace SymeMex.UI
         /// Runs when the browser has loaded a page. Once the survey page (not the placeholder text,
         /// which has no address) is in, it takes the focus and the idle timer starts.
         /// </summary>
-        private void dg(object sender, NavigationEventArgs e)
+        private void webview_LoadCompleted(object sender, NavigationEventArgs e)
         {
             if (e.Uri == null)
             {

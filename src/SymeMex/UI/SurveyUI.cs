@@ -39,7 +39,7 @@ namespace SymeMex.UI
             Locator.Survey.ResetSurvey -= ResetSurvey;
             Locator.Survey.RunJavascript -= RunJavascriptEvent;
             Locator.Survey.HandleClick -= HandleClickEvent;
-            Locator.Survey.ShowSavePartialSurveyDialog -= ShowSavePartialSurveyDialogAsync;
+            Locator.Survey.ShowSavePartialSurveyDialog -= ShowSavePartialSurveyDialog;
             Locator.Survey.ShowSiteId += SiteId;
             Locator.Survey.DemoSurveySubmit += DemoSurveySubmit;
             Locator.Survey.StartTimer += StartSurveyTimer;
@@ -49,7 +49,7 @@ namespace SymeMex.UI
             Locator.Survey.ResetSurvey += ResetSurvey;
             Locator.Survey.RunJavascript += RunJavascriptEvent;
             Locator.Survey.HandleClick += HandleClickEvent;
-            Locator.Survey.ShowSavePartialSurveyDialog += ShowSavePartialSurveyDialogAsync;
+            Locator.Survey.ShowSavePartialSurveyDialog += ShowSavePartialSurveyDialog;
         }
 
         private void CloseDown()
@@ -63,7 +63,7 @@ namespace SymeMex.UI
             Locator.Survey.ResetSurvey -= ResetSurvey;
             Locator.Survey.RunJavascript -= RunJavascriptEvent;
             Locator.Survey.HandleClick -= HandleClickEvent;
-            Locator.Survey.ShowSavePartialSurveyDialog -= ShowSavePartialSurveyDialogAsync;
+            Locator.Survey.ShowSavePartialSurveyDialog -= ShowSavePartialSurveyDialog;
             Locator.Survey.Finish();
             // The pause count is cleared so a new survey starts with no leftover pauses.
             Locator.Survey.TimerPauseCount = 0;
@@ -139,8 +139,7 @@ namespace SymeMex.UI
             Logging.Instance.LogMessage("---------------------------");
             SetCallbacks();
             nResponseOn = Settings.Instance.SyncNoResponses;
-            ObjectForScriptingHelper value = new ObjectForScriptingHelper(this);
-            webview.ObjectForScripting = value;
+            webview.ObjectForScripting = new ObjectForScriptingHelper(this);
             BeginSurvey(true);
             if (Settings.Instance.DemoMode)
             {
@@ -178,14 +177,14 @@ namespace SymeMex.UI
             }
             if (Settings.Instance.KioskMode || MainWindow.bHideBackBar)
             {
-                double num = mainwindow.KioskMode();
+                double headerHeight = mainwindow.KioskMode();
                 // The negative top margin, sized by the window's returned bar height, pulls the
                 // browser up over the hidden bar.
-                webview.Margin = new Thickness(0.0, -num, 0.0, 0.0);
+                webview.Margin = new Thickness(0.0, -headerHeight, 0.0, 0.0);
             }
             // The load handler is attached here, so each call to InitialiseControl adds it once
             // more.
-            webview.LoadCompleted += dg;
+            webview.LoadCompleted += webview_LoadCompleted;
         }
 
         public override void KioskMode()
@@ -193,8 +192,8 @@ namespace SymeMex.UI
             MinMaxHandler.KioskMode = true;
             mainwindow.StoreScreenState();
             mainwindow.ScreenToMaximised(false);
-            double num = mainwindow.KioskMode();
-            webview.Margin = new Thickness(0.0, -num, 0.0, 0.0);
+            double headerHeight = mainwindow.KioskMode();
+            webview.Margin = new Thickness(0.0, -headerHeight, 0.0, 0.0);
             webview.Focus();
             base.KioskMode();
         }
@@ -373,33 +372,33 @@ namespace SymeMex.UI
             // The selection is split on '_', so field [1] carries the image data and field [2] the
             // field name. Base64 never contains '_', which keeps the data in one piece. For
             // example, "save_data:..._sig1" gives the data plus the attachment key "sig1_1".
-            string[] array = selection.Split('_');
-            string text = array[1];
-            string text2 = array[2] + "_1";
+            string[] fields = selection.Split('_');
+            string dataUrl = fields[1];
+            string attachmentKey = fields[2] + "_1";
 
-            string text3;
+            string signatureFile;
             // An existing key reuses its file path, so a re-signed field overwrites the same PNG
             // instead of creating a second file.
-            if (Locator.Survey.Attachments.ContainsKey(text2))
+            if (Locator.Survey.Attachments.ContainsKey(attachmentKey))
             {
-                text3 = Locator.Survey.Attachments[text2];
+                signatureFile = Locator.Survey.Attachments[attachmentKey];
             }
             else
             {
-                text3 = Path.Combine(Utils.Locator.Survey.AttachmentsSavePath(), "Signature" + Guid.NewGuid() + ".png");
+                signatureFile = Path.Combine(Utils.Locator.Survey.AttachmentsSavePath(), "Signature" + Guid.NewGuid() + ".png");
             }
 
             // An empty data field means the signature was cleared. The file and the attachment
             // entry are removed, and nothing is written.
-            if (text == string.Empty)
+            if (dataUrl == string.Empty)
             {
-                if (File.Exists(text3))
+                if (File.Exists(signatureFile))
                 {
-                    File.Delete(text3);
+                    File.Delete(signatureFile);
                 }
-                if (Utils.Locator.Survey.Attachments.ContainsKey(text2))
+                if (Utils.Locator.Survey.Attachments.ContainsKey(attachmentKey))
                 {
-                    Utils.Locator.Survey.Attachments.Remove(text2);
+                    Utils.Locator.Survey.Attachments.Remove(attachmentKey);
                     return;
                 }
             }
@@ -408,11 +407,11 @@ namespace SymeMex.UI
                 // The first 22 characters are dropped before Base64 decoding. That is exactly the
                 // length of a "data:image/png;base64," prefix, so the value is expected to be a
                 // PNG data URL. Anything else either fails to decode or loses part of its data.
-                byte[] bytes = Convert.FromBase64String(text.Remove(0, 22));
-                File.WriteAllBytes(text3, bytes);
-                if (!Utils.Locator.Survey.Attachments.ContainsKey(text2))
+                byte[] bytes = Convert.FromBase64String(dataUrl.Remove(0, 22));
+                File.WriteAllBytes(signatureFile, bytes);
+                if (!Utils.Locator.Survey.Attachments.ContainsKey(attachmentKey))
                 {
-                    Utils.Locator.Survey.Attachments.Add(text2, text3);
+                    Utils.Locator.Survey.Attachments.Add(attachmentKey, signatureFile);
                 }
             }
         }
@@ -579,20 +578,20 @@ namespace SymeMex.UI
                     Locator.Microphone.FilePath = string.Empty;
                 }
             }
-            string text = "var ctrl = document.getElementById('" + Locator.Survey.MediaData.FieldId + "'); ";
-            text += "if (ctrl) { ctrl.value = ''; }  ";
-            text = text + "var oldImg = document.getElementById('" + Locator.Survey.MediaData.FieldName + "_thumbnail'); ";
-            text += "if (oldImg) { oldImg.parentNode.removeChild(oldImg);} ";
-            text = text + "var removeButton = document.getElementById('" + EnumHandler.GetStringValue(MediaClickOptions.Remove) + "_" + Locator.Survey.MediaData.TypeOfUpload.ToString().ToLower() + "_" + Locator.Survey.MediaData.FieldName + "'); ";
-            text += "if (removeButton) { removeButton.parentNode.removeChild(removeButton);} ";
-            text = text + "var oLabel = document.getElementById('" + Locator.Survey.MediaData.FieldName + "_info_label'); ";
-            text += "if (oLabel) { oLabel.parentNode.removeChild(oLabel);} ";
+            string script = "var ctrl = document.getElementById('" + Locator.Survey.MediaData.FieldId + "'); ";
+            script += "if (ctrl) { ctrl.value = ''; }  ";
+            script = script + "var oldImg = document.getElementById('" + Locator.Survey.MediaData.FieldName + "_thumbnail'); ";
+            script += "if (oldImg) { oldImg.parentNode.removeChild(oldImg);} ";
+            script = script + "var removeButton = document.getElementById('" + EnumHandler.GetStringValue(MediaClickOptions.Remove) + "_" + Locator.Survey.MediaData.TypeOfUpload.ToString().ToLower() + "_" + Locator.Survey.MediaData.FieldName + "'); ";
+            script += "if (removeButton) { removeButton.parentNode.removeChild(removeButton);} ";
+            script = script + "var oLabel = document.getElementById('" + Locator.Survey.MediaData.FieldName + "_info_label'); ";
+            script += "if (oLabel) { oLabel.parentNode.removeChild(oLabel);} ";
             DispatchAdapter.Invoke(delegate ()
             {
-                RunJavascript(text);
+                RunJavascript(script);
             });
             // Media data is cleared once the delete script is queued, since its field values are
-            // already built into the text.
+            // already built into the script.
             Locator.Survey.MediaData = null;
             Logging.Instance.LogMessage("Calling StartTimer from DeleteCurrentFile");
             RestartTimer();
@@ -604,30 +603,30 @@ namespace SymeMex.UI
             // in use.
             if (Utils.Locator.Survey.TimeoutRunningSurvey != 0 || Utils.Locator.Survey.UseAutoSubmit)
             {
-                bool flag = true;
+                bool checkTimeouts = true;
                 if (NoTick)
                 {
-                    flag = false;
+                    checkTimeouts = false;
                 }
                 // While a dialog holds the pause, elapsed time is ignored, so an open message box
                 // never triggers a timeout.
                 if (WebServer.PauseTimer.GetPaused())
                 {
-                    flag = false;
+                    checkTimeouts = false;
                 }
-                if (flag)
+                if (checkTimeouts)
                 {
                     // DateTime ticks are 100 ns units, so dividing by 10,000,000 gives whole
                     // elapsed seconds since the last reset. For example, 300,000,000 ticks is 30
                     // seconds. Any mouse or key activity that resets StartTime restarts this
                     // count.
-                    long num = (DateTime.Now.Ticks - StartTime) / 10000000L;
+                    long elapsedSeconds = (DateTime.Now.Ticks - StartTime) / 10000000L;
                     // While auto-submit is active on an auto-submit page, it takes priority and
                     // the idle-timeout prompt below is never considered.
                     if (Locator.Survey.UseAutoSubmit && Locator.Survey.OnAutoSubmit)
                     {
                         Logging.Instance.LogMessage("HTMLDisplay:tick: attempting autosubmit.");
-                        if (num > Locator.Survey.TimeoutAutoSubmitSurvey)
+                        if (elapsedSeconds > Locator.Survey.TimeoutAutoSubmitSurvey)
                         {
                             // The phase is set before the click is scripted, so a later tick
                             // cannot also raise the timeout prompt.
@@ -636,7 +635,7 @@ namespace SymeMex.UI
                             return;
                         }
                     }
-                    else if (Locator.Survey.TimeoutRunningSurvey != 0 && num > Locator.Survey.TimeoutRunningSurvey && (!Utils.Locator.Survey.OnPageOne || Touched) && InTimeout != TimeoutPhase.ShowingTimeout)
+                    else if (Locator.Survey.TimeoutRunningSurvey != 0 && elapsedSeconds > Locator.Survey.TimeoutRunningSurvey && (!Utils.Locator.Survey.OnPageOne || Touched) && InTimeout != TimeoutPhase.ShowingTimeout)
                     {
                         Logging.Instance.LogMessage("HTMLDisplay:tick: All conditions met, about to runTimeout");
                         RunShowTimeout();
@@ -688,9 +687,9 @@ namespace SymeMex.UI
         {
             Logging.Instance.LogMessage("SurveyUI: ResetOKSurvey started");
             // Only the files for each attachment are deleted.
-            foreach (KeyValuePair<string, string> keyValuePair in Locator.Survey.Attachments)
+            foreach (KeyValuePair<string, string> attachment in Locator.Survey.Attachments)
             {
-                File.Delete(keyValuePair.Value);
+                File.Delete(attachment.Value);
             }
             Locator.Survey.InterviewData = string.Empty;
             BeginSurvey(true);
@@ -704,12 +703,8 @@ namespace SymeMex.UI
                 // The script is wrapped in an immediately invoked function so it may use "return",
                 // as AutoSubmit does. It is then run with the page's eval.
                 js = "javascript:(function() { " + js + "})()";
-                object[] array = new object[]
-                    {
-                        js
-                    };
                 // The cast means the script's result must be a string or null.
-                result = (string)webview.InvokeScript("eval", array);
+                result = (string)webview.InvokeScript("eval", new object[] { js });
             });
             return result;
         }
@@ -742,13 +737,13 @@ namespace SymeMex.UI
             }
             // The hasPartial flag tells the page that a part-finished response exists for this
             // survey.
-            string str = Locator.Survey.HasPartial ? "?hasPartial=1" : string.Empty;
-            string text = "http://localhost:" + WebServer.CsHTTPServer.portNum.ToString();
+            string partialQuery = Locator.Survey.HasPartial ? "?hasPartial=1" : string.Empty;
+            string url = "http://localhost:" + WebServer.CsHTTPServer.portNum.ToString();
             // A random path segment between 1 and 64999 (the upper bound is exclusive) makes each
             // navigation's address different from the last; the flag's query follows it.
-            text = text + "/" + RandomNumber(1, 65000).ToString() + str;
-            Logging.Instance.LogMessage("NAVIGATE:" + text);
-            webview.Navigate(new Uri(text));
+            url = url + "/" + RandomNumber(1, 65000).ToString() + partialQuery;
+            Logging.Instance.LogMessage("NAVIGATE:" + url);
+            webview.Navigate(new Uri(url));
         }
 
         public void ResetSurvey(object sender, EventArgs e)
@@ -789,7 +784,7 @@ namespace SymeMex.UI
             }
         }
 
-        public void ShowSavePartialSurveyDialogAsync(object sender, EventArgs e)
+        public void ShowSavePartialSurveyDialog(object sender, EventArgs e)
         {
             WebServer.PauseTimer.Pause();
 
@@ -809,9 +804,8 @@ namespace SymeMex.UI
             }
             SavePartialDialog savePartialDialog = new SavePartialDialog(partialName, renameExistingPartial);
             bool? dialogResult = savePartialDialog.ShowDialog();
-            bool flag = true;
             // Only an explicit true saves. A false or null dialog result lets the timer go on.
-            if (dialogResult.GetValueOrDefault() == flag && dialogResult != null)
+            if (dialogResult == true)
             {
                 Locator.Survey.PartialSaveName = savePartialDialog.PartialName;
                 SavePartialAndClose();
